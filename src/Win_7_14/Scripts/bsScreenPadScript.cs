@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class bsScreenPadScript : MonoBehaviour {
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
