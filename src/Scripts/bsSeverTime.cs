@@ -8,9 +8,10 @@ using UnityEngine;
 /// </summary>
 public static class bsSeverTime
 {
+    public static string Url = "https://ntp-a1.nict.go.jp/cgi-bin/ntp";
     public static string GetSeverTime()
     {
-        WWW www = new WWW("https://ntp-a1.nict.go.jp/cgi-bin/ntp");
+        WWW www = new WWW(Url);
 
         for (; ; )
         {
