@@ -17,6 +17,7 @@ public static class Scenes
     {
         Engine.RegisterScene("Logo", Logo);
         Engine.RegisterScene("GameStart", GameStart);
+        Engine.RegisterScene("Scene_Battle", Battle);
         Engine.RegisterScene("Scene_GameClear", GameClear);
     }
 
@@ -108,5 +109,125 @@ public static class Scenes
         }
         GameClearMainScript main = Child(root, "GameClearMain", 0).AddComponent<GameClearMainScript>();
         typeof(GameClearMainScript).GetField("Background", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main, backgrounds);
+    }
+
+    /// <summary>The battle. BattleMainScript sits on the root, so it wakes right after bsRootScript.</summary>
+    static void Battle()
+    {
+        GameObject root = Root(Width, Height);
+        root.AddComponent<BattleMainScript>();
+        Textures();
+        Sound(root, "bgm", "bgm_last", "GameOver", "GameClear", "Lvup", "Button", "ItemGet", "Trap", "Bomb", "Atk", "UseItem", "UseStickItem");
+        Child(root, "TitleStore", 0).AddComponent<TitleStoreScript>();
+        Child(root, "ScoreManager", 0).AddComponent<MyGooglePlayGamesScript>();
+        Child(root, "Nend_Item", 0).AddComponent<MyNendScript>();
+        Child(root, "Nend_GameOver", 0).AddComponent<MyNendScript>();
+
+        // world: the map, the fire the hero throws and the light around the hero
+        GameObject map = Child(bsWindow.world, "MapObject", 0);
+        Sprite(map, "Fire", 0, 0, 40, 40).SetActive(false);
+        Sprite(bsWindow.world, "Light", 0, 0, 80, 80).AddComponent<BattleLightScript>();
+        foreach (string name in new[] { "DarkSprite", "EyeSprite", "Flash" })
+        {
+            GameObject cover = Sprite(bsWindow.MainCamera.gameObject, name, -Width / 2, -Height / 2, Width, Height);
+            cover.SetActive(name == "DarkSprite");
+        }
+
+        // gui: keys and the text window at the bottom, the hero's status at the top
+        GameObject bottom = Child(bsWindow.gui, "ButtomStatus", GuiLayer);
+        bsTextWindow text = TextWindow(bottom, "TextWindow");
+        text.position = new Vector3(20, 560, 0);
+        GameObject keys = Child(bottom, "Key0", GuiLayer);
+        string[] keyNames = System.Enum.GetNames(typeof(BattleKeyType));
+        for (int i = 0; i < keyNames.Length; i++)
+        {
+            Sprite(keys, keyNames[i], 20 + (i % 5) * 120, 700 + (i / 5) * 120, 100, 100).AddComponent<BoxCollider2D>();
+        }
+        GameObject status = Child(bsWindow.gui, "PlayerStatus", GuiLayer);
+        Font(status, "PlayerNameText", 20, 10);
+        Font(status, "PlayerLvText", 240, 10);
+        Font(status, "TurnCountText", 360, 10);
+        Font(status, "ScoreText", 500, 10);
+        foreach (string name in new[] { "PlayerHp", "PlayerSp", "PlayerExp" })
+        {
+            GameObject group = Child(status, name, GuiLayer);
+            Font(group, "Text", 20 + System.Array.IndexOf(new[] { "PlayerHp", "PlayerSp", "PlayerExp" }, name) * 200, 50);
+            if (name != "PlayerExp")
+            {
+                bsGaugeSprite gauge = new bsGaugeSprite();
+                gauge.CreateGaugeSprite(group);
+                gauge.gameObject.name = "Gauge";
+            }
+        }
+        Sprite(status, "PoisonIcon", 600, 50, 30, 30);
+
+        // windows: items and skills, game over, select
+        GameObject itemWindow = Child(bsWindow.gui, "ItemWindow", GuiLayer);
+        Window(itemWindow);
+        itemWindow.AddComponent<BattleItemWindowScript>();
+        GameObject gameOver = Child(bsWindow.gui, "GameOverWindow", GuiLayer);
+        GameObject gameOverWindow = Window(gameOver);
+        string[] menu = { "もういちど", "タイトルへ", "おわる" };
+        for (int i = 0; i < menu.Length; i++)
+        {
+            Font(gameOverWindow, "Menu" + i, 80, 300 + i * 80).GetComponent<bsFontSpriteScript>().text = menu[i];
+        }
+        gameOver.AddComponent<BattleGameOverScript>();
+        Window(Child(bsWindow.gui, "SelectWindow", GuiLayer));
+    }
+
+    /// <summary>A closed window (a blank sprite) with its selection frame "Select".</summary>
+    static GameObject Window(GameObject parent)
+    {
+        GameObject window = Sprite(parent, "Window", 0, 0, Width, 700);
+        window.SetActive(false);
+        Sprite(window, "Select", 30, 100, 280, 40);
+        return window;
+    }
+
+    /// <summary>The texture groups MapTexture and DotTexture, blank placeholder art.</summary>
+    static void Textures()
+    {
+        bsPackingTextureScript mapTexture = bsPackingTextureScript.CreateGroup("MapTexture");
+        for (int i = -1; i <= 4; i++) { mapTexture.CreateTextureSetting(Blank("map" + i, 32, 32), "map" + i, 1, 1); }
+        for (int i = 0; i <= 3; i++) { mapTexture.CreateTextureSetting(Blank("NextMap" + i, 32, 32), "NextMap" + i, 1, 1); }
+        bsPackingTextureScript dotTexture = bsPackingTextureScript.CreateGroup("DotTexture");
+        dotTexture.CreateTextureSetting(Blank("player0", 64, 128), "player0", 2, 4);
+        dotTexture.CreateTextureSetting(Blank("EnemySummon", 128, 32), "EnemySummon", 4, 1);
+        for (int i = 0; i <= 4; i++) { dotTexture.CreateTextureSetting(Blank("ItemBox" + i, 64, 32), "ItemBox" + i, 2, 1); }
+        GameObject enemy = Child(dotTexture.gameObject, "Enemy", 0);
+        for (int i = 0; i <= 30; i++)
+        {
+            dotTexture.CreateTextureSetting(Blank("enemy" + i, 64, 32), "enemy" + i, 2, 1);
+            dotTexture.transform.Find("enemy" + i).SetParent(enemy.transform);
+        }
+    }
+
+    static Texture2D Blank(string name, int width, int height)
+    {
+        Texture2D texture = new Texture2D(width, height);
+        texture.name = name;
+        return texture;
+    }
+
+    /// <summary>A blank sprite of the given size at a local position (pixels).</summary>
+    static GameObject Sprite(GameObject parent, string name, int x, int y, int width, int height)
+    {
+        bsSprite sprite = new bsSprite();
+        sprite.CreateSprite(parent, bsGame.BoxTexture);
+        sprite.gameObject.name = name;
+        sprite.TexturePivot = new Vector2(0, 1);
+        sprite.SetSize(width, height);
+        sprite.xy = new Vector2(x, y);
+        return sprite.gameObject;
+    }
+
+    static GameObject Font(GameObject parent, string name, int x, int y)
+    {
+        bsFontSprite font = new bsFontSprite();
+        font.CreateFontSprite(parent);
+        font.gameObject.name = name;
+        font.xy = new Vector2(x, y);
+        return font.gameObject;
     }
 }

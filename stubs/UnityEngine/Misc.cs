@@ -156,13 +156,13 @@ namespace UnityEngine
 
         /// <summary>
         /// Not Unity's surface: the folders that stand for Resources. The first is the first
-        /// src/Assets/Resources found above the program; a host may add more.
+        /// src/Assets/Resources found above the engine's assembly; a host may add more.
         /// </summary>
         public static readonly List<string> Folders = new List<string>();
 
         static Resources()
         {
-            for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+            for (DirectoryInfo d = new DirectoryInfo(Path.GetDirectoryName(typeof(Resources).Assembly.Location)); d != null; d = d.Parent)
             {
                 string p = Path.Combine(d.FullName, "src/Assets/Resources");
                 if (Directory.Exists(p)) { Folders.Add(p); break; }
