@@ -51,7 +51,9 @@ public static class Player
             if (mesh.name == "_ShadowFontSprite" || mesh.PlainText.Length == 0 || (renderer != null && !renderer.enabled)) { continue; }
             bsCameraScript camera = mesh.gameObject.layer == bsWindow.GuiCamera.gameObject.layer ? bsWindow.GuiCamera : bsWindow.MainCamera;
             Vector3 screen = camera.GetComponent<Camera>().WorldToScreenPoint(mesh.transform.position);
-            texts.Add(new KeyValuePair<Vector2, string>(new Vector2(Mathf.RoundToInt(screen.x), Mathf.RoundToInt(Screen.height - screen.y)), mesh.PlainText));
+            Vector2 at = new Vector2(Mathf.RoundToInt(screen.x), Mathf.RoundToInt(Screen.height - screen.y));
+            if (at.x < 0 || at.y < 0 || at.x >= Screen.width || at.y >= Screen.height) { continue; }
+            texts.Add(new KeyValuePair<Vector2, string>(at, mesh.PlainText));
         }
         return texts.OrderBy(t => t.Key.y).ThenBy(t => t.Key.x).Select(t => t.Key.x + "," + t.Key.y + " " + t.Value.Replace("\n", " / ")).ToList();
     }

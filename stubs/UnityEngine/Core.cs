@@ -538,7 +538,7 @@ namespace UnityEngine
                 return false;
             }
             LoadedScene = name;
-            // As a scene loads: every object is made first, then the active ones wake in order.
+            // As a scene loads: every object is made first, then the active ones wake in tree order.
             loading = true;
             try { builder(); }
             finally { loading = false; }
@@ -645,7 +645,8 @@ namespace UnityEngine
 
         internal static void Activate(Behaviour b)
         {
-            if (loading) { return; }
+            // While a scene loads only [ExecuteInEditMode] scripts run, as in the editor.
+            if (loading && !b.GetType().IsDefined(typeof(ExecuteInEditMode), true)) { return; }
             if (!b.awoken)
             {
                 b.awoken = true;
