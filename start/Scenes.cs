@@ -180,8 +180,8 @@ public static class Scenes
     static GameObject Window(GameObject parent)
     {
         GameObject window = Sprite(parent, "Window", 0, 0, Width, 700);
-        window.SetActive(false);
         Sprite(window, "Select", 30, 100, 280, 40);
+        window.SetActive(false);
         return window;
     }
 
@@ -210,14 +210,13 @@ public static class Scenes
         return texture;
     }
 
-    /// <summary>A blank sprite of the given size at a local position (pixels).</summary>
+    /// <summary>A blank sprite of the given size, its top left corner at a local position (pixels).</summary>
     static GameObject Sprite(GameObject parent, string name, int x, int y, int width, int height)
     {
         bsSprite sprite = new bsSprite();
-        sprite.CreateSprite(parent, bsGame.BoxTexture);
+        sprite.CreateSprite(parent, Blank(name, width, height));
         sprite.gameObject.name = name;
-        sprite.TexturePivot = new Vector2(0, 1);
-        sprite.SetSize(width, height);
+        sprite.TexturePivot = Vector2.zero;
         sprite.xy = new Vector2(x, y);
         return sprite.gameObject;
     }

@@ -371,7 +371,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return localRot; }
-            set { localRot = value; Changed(); }
+            set { localRot = Quaternion.Normalize(value); Changed(); }
         }
 
         public Vector3 localScale
