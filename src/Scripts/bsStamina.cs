@@ -51,6 +51,7 @@ public class bsStamina
         {
             lastTime = double.Parse(bsSeverTime.GetSeverTime());
             Save();
+            startTime = Time.realtimeSinceStartup;
             return false;
         }
         else

@@ -83,15 +83,17 @@ namespace UnityEngine
         internal static void Reset()
         {
             server = client = false;
+            players = 0;
             instances.Clear();
             MasterServer.hosts.Clear();
+            MasterServer.requested = null;
         }
     }
 
     public static class MasterServer
     {
         internal static readonly List<HostData> hosts = new List<HostData>();
-        static string requested;
+        internal static string requested;
 
         public static void RegisterHost(string gameTypeName, string gameName, string comment)
         {
