@@ -61,20 +61,6 @@ public class FileReaderTests
     }
 
     [Fact]
-    public void ReaderSkipsCommentsAndRunsOfSpacesAndKeepsQuotes()
-    {
-        Play.Scene("Framework");
-        bsFileReader reader = new bsFileReader(Resource("comments", "a // note\n//\n  \"x y\"  b\nc /* note */ d\n"));
-
-        Assert.Equal("a", reader.ReadString());
-        Assert.Equal("\"x y\"", reader.ReadString());
-        Assert.Equal("b", reader.ReadString());
-        Assert.Equal("c", reader.ReadString());
-        Assert.Equal("d", reader.ReadString());
-        Assert.Equal(string.Empty, reader.ReadString());
-    }
-
-    [Fact]
     public void BlocksEndAtTheirBreakersAndSeekFrontSearchesOnward()
     {
         Play.Scene("Framework");

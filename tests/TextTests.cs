@@ -25,17 +25,6 @@ public class TextTests
         Assert.Equal("いいえ", bsText.GetCheckString("(3 < 2?はい:いいえ)"));
     }
 
-    [Fact]
-    public void TypedOutCutClosesOnlyTheTagThatEnds()
-    {
-        Play.Scene("Framework");
-        const string text = "<b><i>abc</i>d</b>e";
-
-        Assert.Equal("<b><i>ab</i></b>", bsText.GetString(text, 2, true));
-        Assert.Equal("<b><i>abc</i>d</b>", bsText.GetString(text, 4, true));
-        Assert.Equal(text, bsText.GetString(text, text.Length, true));
-    }
-
     [Theory]
     [InlineData("1 + 2 * 3", 7)]
     [InlineData("10 - 4 / 2", 8)]

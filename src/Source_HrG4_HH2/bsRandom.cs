@@ -30,7 +30,7 @@ public class bsRandom {
 	/// </summary>
 	/// <returns></returns>
 	public int rand() {
-		seed = seed * 1103527590 / 10;
+		seed = (seed == 0 ? 1 : seed) * 1103527590 / 10;
 		return (int)(seed & 2147483647);
 	}
 

@@ -7,10 +7,10 @@ public static class bsMetaFileReader
 	/// <summary>ファイル名を入れるだけで、指定ファイルのリストを返す</summary>
 	public static string GetStatus( string AssetPath, string data )
 	{
-		StreamReader	sr = new StreamReader(AssetPath+".meta");
-		if( sr == null ){
+		if( !File.Exists(AssetPath+".meta") ){
 			return null;
 		}
+		StreamReader	sr = new StreamReader(AssetPath+".meta");
 
 		string	moji = sr.ReadToEnd();//初めからみている、メタデータのファイルの最後まで表示
         sr.Close();

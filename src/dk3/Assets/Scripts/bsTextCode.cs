@@ -13,7 +13,7 @@ public static class bsTextCode
 	    System.Text.Encoding utfEnc =   Encoding.UTF8;
 		
 		file.Open( path , bsFileOpenMode.Read );
-		if( GetCode( sjisEnc.GetBytes(file.ReadAll()) ) == Encoding.UTF8 )
+		if( GetCode( File.ReadAllBytes(path) ) == Encoding.UTF8 )
 		{
 			file.Close();
 			return false;
