@@ -109,7 +109,7 @@ public class bsAdvGameScript : MonoBehaviour {
             file.FolderType = bsFolderType.Data;
             flag = file.Open(path + ".txt", bsFileOpenMode.Read);
             if (flag) {
-                ScriptFile.LoadFile(file.ReadAll());
+                ScriptFile.LoadFileString(file.ReadAll());
                 file.Close();
             }
         }
@@ -140,7 +140,7 @@ public class bsAdvGameScript : MonoBehaviour {
     }
 
     private void Init() {
-        if (ScriptFile == null)
+        if (ScriptFile != null)
             return;
         bsScriptReader.InitGlobalVariavleList();
         //時間毎に生成される必要はないから
@@ -149,6 +149,7 @@ public class bsAdvGameScript : MonoBehaviour {
     }
 
     private void Awake() {
+        BgmData.CreateSoundObject(gameObject);
         for (int i = 0; i < BackTexture.Length; i++) {
             BackTexture[i] = new bsSprite();
             BackTexture[i].CreateSprite(AdvWorldGameObject, bsGame.BoxTexture);
@@ -238,7 +239,7 @@ public class bsAdvGameScript : MonoBehaviour {
         }
         else {
             data.texture.SetTexture(new bsTexture(TexturePath));
-            data.texture.xy = new Vector2(x, bsWindow.height + y);
+            data.sprite.xy = new Vector2(x, bsWindow.height + y);
         }
     }
     public void SetTolkChar(string id) {
@@ -260,7 +261,6 @@ public class bsAdvGameScript : MonoBehaviour {
         }
         else
         {
-            WaitLoadComand = true;
             MessageObject.SendMessage("OnAdvScriptEnd", SendMessageOptions.DontRequireReceiver);
         }
     }

@@ -713,18 +713,24 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        static MethodInfo Method(Type type, string name)
+        /// <summary>The message's method: the one taking as many arguments as are sent, else the other.</summary>
+        static MethodInfo Method(Type type, string name, int arguments)
         {
-            string key = type.FullName + ":" + name;
+            string key = type.FullName + ":" + name + ":" + arguments;
             MethodInfo found;
             if (methods.TryGetValue(key, out found)) { return found; }
+            MethodInfo other = null;
             for (Type t = type; t != null && found == null; t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (m.Name == name && m.GetParameters().Length <= 1) { found = m; break; }
+                    int count = m.GetParameters().Length;
+                    if (m.Name != name || count > 1) { continue; }
+                    if (count == arguments) { found = m; break; }
+                    if (other == null) { other = m; }
                 }
             }
+            found = found ?? other;
             methods[key] = found;
             return found;
         }
@@ -732,7 +738,7 @@ namespace UnityEngine
         /// <summary>Calls a message on one component; false when it has no such method.</summary>
         internal static bool Call(Component c, string name, object value = null)
         {
-            MethodInfo m = Method(c.GetType(), name);
+            MethodInfo m = Method(c.GetType(), name, value == null ? 0 : 1);
             if (m == null) { return false; }
             ParameterInfo[] ps = m.GetParameters();
             object[] args = new object[ps.Length];
