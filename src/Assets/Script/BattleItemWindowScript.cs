@@ -136,7 +136,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	void Update () {
+	void LateUpdate () {
 		if (!isOpen) {return;}
 		for (int i=0; i<itemList.Count; i++) {
 			if(bsTouch.GetTouchObject(WindowObject.Find("Item"+i)) == bsTouchStatus.End)

@@ -104,7 +104,7 @@ public class BattlePlayerScript : BattleCharacterScript
 		set
 		{
 			//レベルを設定して表示も変える
-			lv = value;
+			lv = Mathf.Min(value, 30);
 			lvText.text = lv.ToString();
 			lvTextTop.text = lv.ToString();
 
@@ -112,7 +112,7 @@ public class BattlePlayerScript : BattleCharacterScript
 			if (lv >= 30)
 			{
 				lv = 30;
-				GameObject.Find("PlayerExp").SetActive(false);
+				bsWindow.FindGuiObject("PlayerStatus/PlayerExp").SetActive(false);
 			}
 		}
 		get { return lv; }
