@@ -82,6 +82,7 @@ public static class Scenes
         bsSprite screen = new bsSprite();
         screen.CreateSprite(bsWindow.gui, bsGame.BoxTexture);
         screen.gameObject.name = "ScreenSprite";
+        screen.color = new Color(1, 1, 1, 0);
         Sound(root, "LogoCall");
         Child(root, "LogoMain", 0).AddComponent<LogoMainScript>();
     }
@@ -170,7 +171,13 @@ public static class Scenes
         string[] menu = { "もういちど", "タイトルへ", "おわる" };
         for (int i = 0; i < menu.Length; i++)
         {
-            Font(gameOverWindow, "Menu" + i, 80, 300 + i * 80).GetComponent<bsFontSpriteScript>().text = menu[i];
+            GameObject item = Font(gameOverWindow, "Menu" + i, 80, 300 + i * 80);
+            item.GetComponent<bsFontSpriteScript>().text = menu[i];
+            // touched over its text (BattleGameOverScript: bsTouch.GetTouchObject of the item)
+            Bounds bounds = item.GetComponent<Renderer>().bounds;
+            BoxCollider2D box = item.AddComponent<BoxCollider2D>();
+            box.size = bounds.size;
+            box.offset = item.transform.InverseTransformPoint(bounds.center);
         }
         gameOver.AddComponent<BattleGameOverScript>();
         Window(Child(bsWindow.gui, "SelectWindow", GuiLayer));
@@ -194,6 +201,7 @@ public static class Scenes
         bsPackingTextureScript dotTexture = bsPackingTextureScript.CreateGroup("DotTexture");
         dotTexture.CreateTextureSetting(Blank("player0", 64, 128), "player0", 2, 4);
         dotTexture.CreateTextureSetting(Blank("EnemySummon", 128, 32), "EnemySummon", 4, 1);
+        dotTexture.GetTextureSetting("EnemySummon").AddAnimationData();   // its frame table: one frame a cell
         for (int i = 0; i <= 4; i++) { dotTexture.CreateTextureSetting(Blank("ItemBox" + i, 64, 32), "ItemBox" + i, 2, 1); }
         GameObject enemy = Child(dotTexture.gameObject, "Enemy", 0);
         for (int i = 0; i <= 30; i++)

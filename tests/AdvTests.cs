@@ -74,6 +74,19 @@ public class AdvTests
         Play.NoErrors();
     }
 
+    /// <summary>Quoted text keeps its commas and semicolons; the end of the file ends the script.</summary>
+    [Fact]
+    public void TextKeepsItsPunctuationAndTheFileEndEndsTheScript()
+    {
+        Story story = Start("Open");
+        Player.Frames(3);
+        Player.TouchAt(320, 480);
+        Assert.Contains("Hello, I am here; hi!", Texts());
+        Player.TouchAt(320, 480);
+        RunToEnd(story);
+        Play.NoErrors();
+    }
+
     [Fact]
     public void SoundCommandsPlayAndStopTheBgm()
     {

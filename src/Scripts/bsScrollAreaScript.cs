@@ -185,6 +185,7 @@ public class bsScrollAreaScript : bsGameObjectScript
         bsTouchStatus status = bsTouch.GetRectStatus(new Rect(TouchRect.x + x, TouchRect.y + y, TouchRect.width, TouchRect.height));
         switch (status)
         {
+            case bsTouchStatus.None:
             case bsTouchStatus.End:
                 {
                     if (!OverScroll)

@@ -65,12 +65,14 @@ public class bsSoundScript : MonoBehaviour
     {
         //音源を取得
         AudioClip clip = (AudioClip)Resources.Load(path);
+        if (clip == null) { return false; }
 
         //同じ名前のオブジェクトがあったら削除
         name = name == null ? clip.name : name;
         Transform tr = gameObject.transform.Find(name);
         if (tr != null)
         {
+            soundList.Remove(tr.GetComponent<AudioSource>());
             DestroyImmediate(tr.gameObject);
         }
 

@@ -416,7 +416,7 @@ public class bsButton : MonoBehaviour
                     
                     // 変更後のスケーリングと回転
                     sprite.color = PushColor;
-                    sprite.gameObject.transform.localScale = PushSize;
+                    sprite.gameObject.transform.localScale = Vector3.Scale(basePushSize, new Vector3(PushSize.x, PushSize.y, 1));
                     sprite.gameObject.transform.localRotation = basePushSpin;
                     sprite.gameObject.transform.Rotate(PushSpin);
                 }

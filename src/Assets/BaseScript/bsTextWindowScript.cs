@@ -268,7 +268,7 @@ public class bsTextWindowScript : bsGameObjectScript
 	/// </summary>
 	public void NextLine(){
 		if (textList.Count == 0) { return;}
-		if (textList.Count == TextCount) { return; }
+		if (textList.Count % TextCount == 0) { return; }
 		int n = this.TextCount - (textList.Count % this.TextCount);
 		for (int i = 0; i < n; i++) {
 			SetText(string.Empty);

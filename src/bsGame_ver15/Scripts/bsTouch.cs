@@ -121,7 +121,7 @@ public static class bsTouch {
 			}
 			for(int i = 0; i < InputList.Count; i++) {
 				//タッチしている座標を取得
-				Vector2 inputPosition = (InputList[i].touchPosition - new Vector3(cameraScript.x - bsWindow.width / 2, cameraScript.y - bsWindow.height / 2, 0)) / 100;
+				Vector2 inputPosition = (InputList[i].touchPosition - new Vector3(bsWindow.width / 2 - cameraScript.x, cameraScript.y - bsWindow.height / 2, 0)) / 100;
 				//タッチしている座標にあるオブジェクトを配列に入れる
 				hit = Physics2D.LinecastAll(inputPosition, inputPosition);
 				//何かに当たっていた場合
@@ -267,7 +267,7 @@ public static class bsTouch {
 		if(InputList.Count <= index) {
 			return -1;
 		}
-		return (int)(InputList[index].touchPosition.x);
+		return Mathf.RoundToInt(InputList[index].touchPosition.x);
 	}
 
 	/// <summary>
@@ -282,7 +282,7 @@ public static class bsTouch {
 		if(InputList.Count <= index) {
 			return -1;
 		}
-		return (int)(-InputList[index].touchPosition.y);
+		return Mathf.RoundToInt(-InputList[index].touchPosition.y);
 	}
 	public static Vector2 GetPosition(int index) {
 		return new Vector2(x(index),y(index));

@@ -360,6 +360,7 @@ public class bsAnimationScript : bsSpriteScript
 
         if (TextureSetting != null)
         {
+            if (AutoAnimation != null) { AutoAnimation.AutoAnimation = isPlay; }
             return;
         }
         

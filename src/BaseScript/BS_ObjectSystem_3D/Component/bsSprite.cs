@@ -198,8 +198,7 @@ public class bsSprite : bsGameObject
 	}
 	
 	public void SetPackingGroup(string name) {
-		SpriteScript.SettingScript = bsGame.GetPackingTextureGroup(name).GetTextureSetting(texture);
-		SpriteScript.PackingTexture = bsGame.GetPackingTexture(name);
+		SpriteScript.SetTexture(bsGame.GetPackingTextureGroup(name).GetTextureSetting(texture));
 	}
 	
 	public void SetTexture(bsTextureSettingScript setting) {

@@ -72,9 +72,9 @@ public class bsGameObjectScript : MonoBehaviour
 			return new Vector3(x, y, z);
 		}
 		set{
-			this.x = (int)value.x;
-			this.y = (int)value.y;
-			this.z = (int)value.z;
+			this.x = Mathf.RoundToInt(value.x);
+			this.y = Mathf.RoundToInt(value.y);
+			this.z = Mathf.RoundToInt(value.z);
 		}
 	}
 	// 生成直後のローカル位置座標.

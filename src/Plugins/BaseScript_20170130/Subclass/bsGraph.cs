@@ -56,6 +56,7 @@ public class bsGraph : bsGameObject {
 		GameObject gobj = new GameObject("bsGraph");
 		gobj.AddComponent<bsGraphScript>();
 		gameObject = gobj;
+		parent = parentObject;
 		this.isLocalPosition = true;
 	}
 

@@ -274,13 +274,13 @@ public class bsScriptReader
 		if(Arg_String[Arg_String.Length-1] == ';')
 		{
 			IsArgumentFlag = false;
-			Arg_String = Arg_String.Replace(";", string.Empty);
+			Arg_String = Arg_String.Substring(0, Arg_String.Length - 1);
 		}
 		
         //引数チェック
 		if(Arg_String[Arg_String.Length-1] == ',')
 		{
-			Arg_String = Arg_String.Replace(",", string.Empty);
+			Arg_String = Arg_String.Substring(0, Arg_String.Length - 1);
 		}
 		
         Arg_String = Arg_String.TrimEnd();
@@ -655,7 +655,8 @@ public class bsScriptReader
 		lastLoadComand = file.ReadString();
 		if(lastLoadComand.Length == 0)
 		{
-			return string.Empty;
+			scriptEnd = true;
+			return "ScriptEnd";
 		}
 		
 		if(lastLoadComand[lastLoadComand.Length-1] == ';')

@@ -67,7 +67,7 @@ public class bsFontSpriteScript : bsGameObjectScript {
 			this.TextMeshData.text = bsText.GetString(value);
 			// 影フォントスプライト.
 			if (ShadowFontSpriteScript != null) {
-				ShadowFontSpriteScript.text = bsText.GetString(value, value.Length, true);
+				ShadowFontSpriteScript.text = bsText.GetString(value, value.Length, true, false);
 			}
 		}
 
