@@ -19,7 +19,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public float volume = 1;
         float startTime = -1;
 
         public bool isPlaying

@@ -174,12 +174,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -286,8 +280,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
@@ -328,10 +320,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 
-    public class MonoBehaviour : Behaviour
-    {
-        public static void print(object message) { Debug.Log(message); }
-    }
+    public class MonoBehaviour : Behaviour { }
 
     public class Transform : Component, IEnumerable
     {
@@ -353,8 +342,6 @@ namespace UnityEngine
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
-
-        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
         public int childCount { get { return children.Count; } }
 
@@ -383,7 +370,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return localRot.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 position
@@ -396,12 +382,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -432,8 +412,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Translate(Vector3 v) { localPosition = localPos + v; }
-
         /// <summary>Finds a child by name or path ("a/b"), inactive children too.</summary>
         public Transform Find(string path)
         {
@@ -450,8 +428,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public Transform FindChild(string path) { return Find(path); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -483,11 +459,6 @@ namespace UnityEngine
             parentTransform = p;
             if (p != null) { p.children.Add(this); }
             else if (!gameObject.isAsset) { Engine.roots.Add(this); }
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) { c.SetParent(null); }
         }
     }
 

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static int touchCount { get { return touchList.Length; } }
 
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
@@ -103,9 +101,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics2D
@@ -121,7 +117,7 @@ namespace UnityEngine
                     float t;
                     if (c.enabled && Cross(c.bounds, start, end, out t))
                     {
-                        hits.Add(new RaycastHit2D { collider = c, point = start + (end - start) * t, distance = (end - start).magnitude * t });
+                        hits.Add(new RaycastHit2D { collider = c, distance = (end - start).magnitude * t });
                     }
                 }
             }

@@ -102,8 +102,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
         public static int GetInt(string key) { return GetInt(key, 0); }
 
         public static int GetInt(string key, int defaultValue)
@@ -124,11 +122,6 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) { Set(key, value); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) { Save(); }
-        }
 
         public static void DeleteAll()
         {

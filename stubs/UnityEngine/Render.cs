@@ -14,8 +14,6 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public enum TextAlignment { Left, Center, Right }
-
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public class Texture : Object
@@ -57,8 +55,6 @@ namespace UnityEngine
             if (x < 0 || y < 0 || x >= width || y >= height) { return; }
             pixels[y * width + x] = color;
         }
-
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 
@@ -154,11 +150,7 @@ namespace UnityEngine
     {
         public Material(Shader shader) { this.shader = shader; }
 
-        public Material(Material source) { name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
     }
 
     public class Font : Object { }
@@ -167,7 +159,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Material sharedMaterial;
 
         /// <summary>Unity gives a copy of the shared material here; the stand-in shares it.</summary>
@@ -195,7 +186,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
 
         internal override Bounds LocalBounds
         {
@@ -223,7 +213,6 @@ namespace UnityEngine
         public float characterSize = 1;
         public float lineSpacing = 1;
         public TextAnchor anchor;
-        public TextAlignment alignment;
         public FontStyle fontStyle;
         public bool richText = true;
         public Color color = Color.white;
@@ -260,8 +249,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5;
-        public float depth;
-        public Color backgroundColor = Color.black;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
