@@ -6,18 +6,15 @@ using Xunit;
 /// <summary>F24 bsFileReader (tokens, lines, blocks, numbers, lists, seek) and F25 bsCsvFiler (CSV from Resources or disk, text and binary).</summary>
 public class FileReaderTests
 {
-    static readonly string ResourceFolder = Path.Combine(Path.GetTempPath(), "bsgame-res-" + Guid.NewGuid().ToString("N"));
-
     static FileReaderTests()
     {
-        Directory.CreateDirectory(Path.Combine(ResourceFolder, "bsTests"));
-        Resources.Folders.Add(ResourceFolder);
+        Directory.CreateDirectory(Path.Combine(Play.ResourceFolder, "bsTests"));
     }
 
     /// <summary>Puts a text file in Resources; returns its Resources path.</summary>
     static string Resource(string name, string text)
     {
-        File.WriteAllText(Path.Combine(ResourceFolder, "bsTests", name + ".txt"), text);
+        File.WriteAllText(Path.Combine(Play.ResourceFolder, "bsTests", name + ".txt"), text);
         return "bsTests/" + name;
     }
 

@@ -13,9 +13,14 @@ public static class Play
         string data = Path.Combine(Path.GetTempPath(), "bsgame-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("BS_DATA_PATH", data);
+        ResourceFolder = Path.Combine(data, "Resources");
+        Resources.Folders.Add(ResourceFolder);
         Scenes.Register();
         Engine.RegisterScene("Framework", () => Scenes.Root(Scenes.Width, Scenes.Height));
     }
+
+    /// <summary>A folder the tests write their own Resources into (the path under it is the Resources path).</summary>
+    public static readonly string ResourceFolder;
 
     /// <summary>Clears the player and the saved records, loads the scene and runs its first frame.</summary>
     public static void Scene(string name)

@@ -8,7 +8,7 @@ using Xunit;
 /// position).</summary>
 public class ScreenTests
 {
-    static readonly string Res = Path.Combine(Path.GetTempPath(), "bsgame-screen-" + Guid.NewGuid().ToString("N"));
+    static readonly string Res = Play.ResourceFolder;
 
     static ScreenTests()
     {
@@ -27,7 +27,6 @@ public class ScreenTests
             Resized("WidthWithHeight", "WidthWithHeight", true),
             Resized("HeightWithWidth", "HeightWithWidth", true),
             Resized("Off", "Height", false)));
-        Resources.Folders.Add(Res);
     }
 
     static string Anchored(string name, string position, string x, string y)

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>F20 bsSound: load sounds from Resources, get them by name or index, mute.</summary>
 public class SoundTests
 {
-    static readonly string Res = Path.Combine(Path.GetTempPath(), "bsgame-sound-" + Guid.NewGuid().ToString("N"));
+    static readonly string Res = Play.ResourceFolder;
 
     /// <summary>Resources "SoundTests/beep": one second of silence, 8 kHz 16-bit mono.</summary>
     static SoundTests()
@@ -19,7 +19,6 @@ public class SoundTests
             w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
             w.Write("data".ToCharArray()); w.Write(bytes); w.Write(new byte[bytes]);
         }
-        Resources.Folders.Add(Res);
     }
 
     static bsSound Sound()
