@@ -149,11 +149,12 @@ public static class Scenes
         Font(status, "PlayerLvText", 240, 10);
         Font(status, "TurnCountText", 360, 10);
         Font(status, "ScoreText", 500, 10);
-        foreach (string name in new[] { "PlayerHp", "PlayerSp", "PlayerExp" })
+        string[] groups = { "PlayerHp", "PlayerSp", "PlayerExp" };
+        for (int i = 0; i < groups.Length; i++)
         {
-            GameObject group = Child(status, name, GuiLayer);
-            Font(group, "Text", 20 + System.Array.IndexOf(new[] { "PlayerHp", "PlayerSp", "PlayerExp" }, name) * 200, 50);
-            if (name != "PlayerExp")
+            GameObject group = Child(status, groups[i], GuiLayer);
+            Font(group, "Text", 20 + i * 200, 50);
+            if (groups[i] != "PlayerExp")
             {
                 bsGaugeSprite gauge = new bsGaugeSprite();
                 gauge.CreateGaugeSprite(group);

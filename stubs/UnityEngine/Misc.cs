@@ -206,11 +206,13 @@ namespace UnityEngine
                 case ".png":
                     // Placeholder art: a white texture of the file's size (PNG header).
                     Texture2D tex = new Texture2D(ReadBigEndian(data, 16), ReadBigEndian(data, 20));
-                    tex.SetPixels(Enumerable(tex.width * tex.height, Color.white));
+                    Color[] white = new Color[tex.width * tex.height];
+                    for (int i = 0; i < white.Length; i++) { white[i] = Color.white; }
+                    tex.SetPixels(white);
                     return tex;
                 case ".wav":
-                    int rate = BitConverter.ToInt32(data, 28);
-                    return AudioClip.Create(null, (data.Length - 44) / Math.Max(1, rate / BitConverter.ToInt32(data, 24)) , 1, BitConverter.ToInt32(data, 24), false);
+                    // Samples: the data after the 44-byte header over the block size (header offset 32).
+                    return AudioClip.Create(null, (data.Length - 44) / Math.Max((short)1, BitConverter.ToInt16(data, 32)), 1, BitConverter.ToInt32(data, 24), false);
                 case ".mat":
                     return new Material((Shader)null);
                 case ".prefab":
@@ -221,13 +223,6 @@ namespace UnityEngine
         }
 
         static int ReadBigEndian(byte[] d, int i) { return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3]; }
-
-        static Color[] Enumerable(int n, Color c)
-        {
-            Color[] a = new Color[n];
-            for (int i = 0; i < n; i++) { a[i] = c; }
-            return a;
-        }
     }
 
     /// <summary>A real HTTP GET on a thread of its own.</summary>
