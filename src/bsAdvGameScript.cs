@@ -610,7 +610,7 @@ public class bsAdvGameScript : MonoBehaviour {
         GetCharSprite(ArgumentData[0]).sprite.ActiveObject = true;
     }
     private void WaitCharMoveEnd() {
-        WaitCharMoveEnd(ScriptFile.LoadArgument(string.Empty));
+        WaitCharMoveEnd(WaitLoadComand ? ArgumentData[0] : ScriptFile.LoadArgument(string.Empty));
     }
     public void WaitCharMoveEnd(string name) {
         if (!WaitLoadComand) {

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -127,22 +128,33 @@ public class AdvTests
     [Fact]
     public void CharactersStandWalkHideAndLeave()
     {
-        Start("Chars");
-        Player.Frames(4);
-        GameObject girl = bsWindow.FindGuiObject("AdvGameObject/CharSprite_girl/sprite");
-        GameObject boy = bsWindow.FindGuiObject("AdvGameObject/CharSprite_boy/sprite");
-        Assert.Equal(new Vector2(320, Scenes.Height), ScreenPoint(girl));
-
-        for (int i = 0; i < 30 && Reader.GetFlag("c_arrived") == 0; i++)
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
         {
-            Assert.True(ScreenPoint(boy).x <= 300);
-            Player.Frames(1);
+            Start("Chars");
+            Player.Frames(4);
+            GameObject girl = bsWindow.FindGuiObject("AdvGameObject/CharSprite_girl/sprite");
+            GameObject boy = bsWindow.FindGuiObject("AdvGameObject/CharSprite_boy/sprite");
+            Assert.Equal(new Vector2(320, Scenes.Height), ScreenPoint(girl));
+
+            for (int i = 0; i < 30 && Reader.GetFlag("c_arrived") == 0; i++)
+            {
+                Assert.True(ScreenPoint(boy).x <= 300);
+                Player.Frames(1);
+            }
+            Assert.Equal(new Vector2(300, Scenes.Height), ScreenPoint(boy));
+            Player.Frames(5);
+            Assert.False(girl.activeInHierarchy);
+            Assert.Null(bsWindow.FindGuiObject("AdvGameObject/CharSprite_boy"));
+            Play.NoErrors();
         }
-        Assert.Equal(new Vector2(300, Scenes.Height), ScreenPoint(boy));
-        Player.Frames(5);
-        Assert.False(girl.activeInHierarchy);
-        Assert.Null(bsWindow.FindGuiObject("AdvGameObject/CharSprite_boy"));
-        Play.NoErrors();
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.DoesNotContain("ScriptError", log.ToString());
     }
 
     static Vector2 ScreenPoint(GameObject obj)

@@ -22,7 +22,7 @@ public class FileReaderTests
     public void ReaderReadsTokensNumbersLinesAndSeeks()
     {
         Play.Scene("Framework");
-        bsFileReader reader = new bsFileReader(Resource("reader", "name Hero\nhp 120 -3\nsay hello world\n<data>\n7 9000000000\n"));
+        bsFileReader reader = new bsFileReader(Resource("reader", "name Hero /* note */\nhp 120 -3\nsay hello world\n<data>\n7 9000000000\n"));
 
         Assert.True(reader.isLoad);
         Assert.Equal("name", reader.ReadString());

@@ -58,7 +58,9 @@ public class StaminaTests : IDisposable
     public void StaminaRecoversOverServerTimeAndIsKeptAcrossRuns()
     {
         string id = Guid.NewGuid().ToString("N");
+        string kept = Guid.NewGuid().ToString("N");
         Begin(id, 2, 0);
+        Assert.False(new bsStamina().LoadStamina(kept));
         Thread.Sleep(2500);
 
         Assert.Equal(2, Load(id).StaminaValue);
@@ -68,15 +70,20 @@ public class StaminaTests : IDisposable
         Assert.Equal(2, stamina.MaxValue);
         Assert.Equal(1, stamina.GainTime);
         Assert.Equal(2, stamina.StaminaValue);
+        stamina = Load(kept);
+        Assert.Equal(100, stamina.StaminaValue);
+        Assert.Equal(100, stamina.MaxValue);
+        Assert.Equal(300, stamina.GainTime);
         Play.NoErrors();
     }
 
-    /// <summary>One point per gain time, counted from the first load and without losing the part of a period already passed.</summary>
-    /// <summary>A first load counts from then, not from the start of the app.</summary>
+    /// <summary>A first load counts from then, not from the start of the app; full after the periods still missing.</summary>
     [Fact]
     public void FirstLoadStartsTheClockThen()
     {
         Thread.Sleep(1100);
-        Assert.Equal(0, Begin(Guid.NewGuid().ToString("N"), 5, 0).StaminaValue);
+        bsStamina stamina = Begin(Guid.NewGuid().ToString("N"), 5, 0);
+        Assert.Equal(0, stamina.StaminaValue);
+        Assert.InRange(stamina.MaxGainTime, 4, 5);
     }
 }

@@ -51,6 +51,9 @@ public class bsStamina
         {
             lastTime = double.Parse(bsSeverTime.GetSeverTime());
             Save();
+            MaxValue = maxValue;
+            StaminaValue = staminaValue;
+            GainTime = gainTime;
             startTime = Time.realtimeSinceStartup;
             return false;
         }
@@ -127,7 +130,7 @@ public class bsStamina
     /// <summary>回復し終えるまでの時間</summary>
     public double MaxGainTime
     {
-        get { return ((double)(MaxValue - StaminaValue + 1) * GainTime) + NextGainTime; }
+        get { return ((double)(MaxValue - StaminaValue - 1) * GainTime) + NextGainTime; }
     }
 
     /// <summary>情報を更新する</summary>

@@ -210,8 +210,8 @@ public class bsFileReader
 								Debug.LogError( LoadFilePath + "[Line " + lineNo + "]" + "/* don't end");
 								break;
 							}
-							if( data[index+1] == '/' ){
-								index += 2;
+							if( data[index] == '/' ){
+								index += 1;
 								break;
 							}
 						}
