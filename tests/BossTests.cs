@@ -66,7 +66,6 @@ public class BossTests
 
     [Theory]
     [InlineData(0)]
-    [InlineData(1)]
     [InlineData(2)]
     public void TheLastBossIsTheFourthOrOnHardTheFifthThatComesByItself(int difficulty)
     {

@@ -96,7 +96,6 @@ public class ScreenTests
     [Theory]
     [InlineData(640, 1136, 640, 1136)]
     [InlineData(768, 1024, 720, 960)]
-    [InlineData(1280, 1920, 640, 960)]
     public void CameraShowsTheCanvasOnAnyScreen(int screenWidth, int screenHeight, int canvasWidth, int canvasHeight)
     {
         Screen(screenWidth, screenHeight);

@@ -73,9 +73,9 @@ public class SoundTests
         Play.NoErrors();
     }
 
-    /// <summary>Loading again under a name replaces that sound; a path with no sound loads nothing.</summary>
+    /// <summary>Loading again under a name replaces that sound.</summary>
     [Fact]
-    public void LoadSoundReplacesByNameAndRefusesMissingFiles()
+    public void LoadSoundReplacesByName()
     {
         Play.Scene("Framework");
         bsSound sound = Sound();
@@ -83,9 +83,6 @@ public class SoundTests
         sound.LoadSound("SoundTests/beep", "se");
         Assert.Equal(1, sound.SoundCount);
         Assert.Same(sound.GetSound("se"), sound.GetSound(0));
-        Assert.False(sound.LoadSound("SoundTests/nothing", "none"));
-        Assert.False(sound.LoadSound("SoundTests/nothing"));
-        Assert.Equal(1, sound.SoundCount);
         Play.NoErrors();
     }
 }

@@ -83,7 +83,7 @@ public class SpriteTests
         SpriteRenderer r = Renderer(sprite);
 
         sprite.SetSpin(450);
-        Assert.Equal(90f, sprite.gameObject.transform.localEulerAngles.z, 3);
+        Assert.Equal(Quaternion.Euler(0, 0, 90), sprite.gameObject.transform.localRotation);
         Assert.Equal(new Vector3(1.1f, -0.8f, 0), r.bounds.center);   // turned a quarter about its top left
         sprite.SetSpin(0);
 

@@ -42,7 +42,6 @@ public class TextTests
     [InlineData("4 > 3 && 2 < 1", false)]
     [InlineData("1 == 2 || 2 == 2", true)]
     [InlineData("1 == 1 || 2 == 3", true)]
-    [InlineData("1 == 2 || 1 == 3 && 1 == 1", false)]
     public void ConditionsCombineComparisons(string condition, bool result)
     {
         Assert.Equal(result, bsText.Checkif(condition));

@@ -167,13 +167,13 @@ public class TouchTests
 
         Finger(150, 150, TouchPhase.Began);
         Assert.Equal(new Color(1, 0, 0, 1), key.color);
-        Assert.Equal(15f, key.gameObject.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 15), key.gameObject.transform.localRotation);
         Finger(150, 150, TouchPhase.Ended);
         Assert.True(Player.Frames(1));
         Assert.Equal(new object[] { bsTouchStatus.Start, bsTouchStatus.End, bsTouchStatus.None }, status.Seen.ToArray());
         Assert.Equal(new Color(1, 1, 1, 1), key.color);
         Assert.Equal(scale, key.gameObject.transform.localScale);
-        Assert.Equal(0f, key.gameObject.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), key.gameObject.transform.localRotation);
         Play.NoErrors();
     }
 

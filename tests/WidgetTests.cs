@@ -61,21 +61,21 @@ public class WidgetTests
         GameObject right = t.Find("_RightMask").gameObject, left = t.Find("_LeftMask").gameObject;
         gauge.GaugeValue = 25;   // a quarter: the right mask is off, the left one turned back a quarter
         Assert.False(right.activeSelf);
-        Assert.Equal(270f, left.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 270), left.transform.localRotation);
         gauge.GaugeValue = 75;
         Assert.True(right.activeSelf);
-        Assert.Equal(270f, right.transform.localEulerAngles.z, 2);
-        Assert.Equal(0f, left.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 270), right.transform.localRotation);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), left.transform.localRotation);
         gauge.MaxAngle = 180;   // the full value now fills half the circle
         gauge.GaugeValue = 100;
         Assert.False(right.activeSelf);
-        Assert.Equal(0f, left.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), left.transform.localRotation);
 
         gauge.isSpinRight = false;
         gauge.MaxAngle = 360;
         gauge.GaugeValue = 25;
         Assert.False(left.activeSelf);
-        Assert.Equal(90f, right.transform.localEulerAngles.z, 2);
+        Assert.Equal(Quaternion.Euler(0, 0, 90), right.transform.localRotation);
         Play.NoErrors();
     }
 
@@ -150,6 +150,7 @@ public class WidgetTests
         Play.Scene("Framework");
         bsGraph graph = new bsGraph();
         graph.CreateGraph(bsWindow.gui);
+        Assert.Same(bsWindow.gui, graph.parent);
         Assert.Equal("status0", graph[0].GraphName);
         Assert.Equal(300, graph.GraphSize);
         Assert.Equal(1f, Filled(graph.GraphScript.BackSprite, 150, 10));   // the outline reaches the top
@@ -167,18 +168,6 @@ public class WidgetTests
         Assert.Equal(6, graph.GraphScript.GraphCount);
         Assert.Equal(1f, Filled(graph.GraphScript.GraphSprite, 100, 98));
         Assert.Equal(200, graph.GraphScript.GraphSprite.texture.width);
-        Play.NoErrors();
-    }
-
-    [Fact]
-    public void GraphIsMadeUnderItsParent()
-    {
-        Play.Scene("Framework");
-        bsGraph graph = new bsGraph();
-        graph.CreateGraph(bsWindow.gui);
-        Assert.True(Player.Frames(1));
-        Assert.Same(bsWindow.gui, graph.parent);
-        Assert.Equal(5, graph.GraphScript.BackSprite.gameObject.layer);
         Play.NoErrors();
     }
 

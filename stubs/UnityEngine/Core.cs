@@ -54,8 +54,6 @@ namespace UnityEngine
             Engine.destroyQueue.Add(obj);
         }
 
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
-
         public static void DestroyImmediate(Object obj)
         {
             if (obj == null) { return; }
@@ -97,11 +95,6 @@ namespace UnityEngine
         public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
-
-        public GameObject(string name, params Type[] types) : this(name, false)
-        {
-            foreach (Type t in types) { AddComponent(t); }
-        }
 
         internal GameObject(string name, bool asset)
         {
@@ -212,18 +205,12 @@ namespace UnityEngine
             }
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
         {
             bool received = false;
             foreach (GameObject go in Engine.Tree(this))
             {
-                if (go.activeInHierarchy) { received |= Engine.Send(go, methodName, value); }
+                if (go.activeInHierarchy) { received |= Engine.Send(go, methodName, null); }
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
@@ -268,31 +255,9 @@ namespace UnityEngine
             set { owner.name = value; }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
         /// <summary>Called by the engine when the component is added (built-in components set themselves up here).</summary>
         internal virtual void OnAttach() { }
@@ -322,7 +287,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -347,8 +312,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
         public Vector3 localPosition
         {
             get { return localPos; }
@@ -365,11 +328,6 @@ namespace UnityEngine
         {
             get { return localScl; }
             set { localScl = value; Changed(); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
         }
 
         public Vector3 position
@@ -486,7 +444,7 @@ namespace UnityEngine
         /// <summary>A scene asked for that has no builder (the run stops there).</summary>
         public static string MissingScene { get; private set; }
 
-        /// <summary>Frames per second the host runs (Time.deltaTime).</summary>
+        /// <summary>Frames per second the host runs (Time.time steps by its inverse).</summary>
         public static int FrameRate = 30;
 
         /// <summary>Scene objects at the top of the tree.</summary>

@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -101,12 +100,11 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics2D
     {
-        /// <summary>Every enabled collider the line from start to end crosses, nearest first.</summary>
+        /// <summary>Every enabled collider whose box holds the point (the game casts only points: start = end).</summary>
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end)
         {
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
@@ -114,35 +112,14 @@ namespace UnityEngine
             {
                 foreach (Collider2D c in go.GetComponents<Collider2D>())
                 {
-                    float t;
-                    if (c.enabled && Cross(c.bounds, start, end, out t))
+                    Bounds b = c.bounds;
+                    if (c.enabled && b.min.x <= start.x && start.x <= b.max.x && b.min.y <= start.y && start.y <= b.max.y)
                     {
-                        hits.Add(new RaycastHit2D { collider = c, distance = (end - start).magnitude * t });
+                        hits.Add(new RaycastHit2D { collider = c });
                     }
                 }
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
-        }
-
-        static bool Cross(Bounds b, Vector2 s, Vector2 e, out float enter)
-        {
-            enter = 0;
-            float exit = 1;
-            float[] from = { s.x, s.y }, delta = { e.x - s.x, e.y - s.y };
-            float[] min = { b.min.x, b.min.y }, max = { b.max.x, b.max.y };
-            for (int i = 0; i < 2; i++)
-            {
-                if (delta[i] == 0)
-                {
-                    if (from[i] < min[i] || from[i] > max[i]) { return false; }
-                    continue;
-                }
-                float t1 = (min[i] - from[i]) / delta[i], t2 = (max[i] - from[i]) / delta[i];
-                enter = Math.Max(enter, Math.Min(t1, t2));
-                exit = Math.Min(exit, Math.Max(t1, t2));
-            }
-            return enter <= exit;
         }
     }
 }

@@ -44,28 +44,22 @@ namespace UnityEngine
         static readonly Stopwatch clock = Stopwatch.StartNew();
 
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
-        public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float dt)
         {
-            deltaTime = dt;
             time += dt;
-            frameCount++;
         }
 
         internal static void Reset()
         {
             time = 0;
-            frameCount = 0;
         }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
@@ -140,7 +134,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
     }
 
     public static class Resources
@@ -173,8 +166,6 @@ namespace UnityEngine
             loaded[path] = o;
             return o;
         }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
         public static Object Load(string path, Type type)
         {
@@ -218,7 +209,7 @@ namespace UnityEngine
                 case ".prefab":
                     return Prefab.Read(File.ReadAllLines(file, Encoding.UTF8), file);
                 default:
-                    return new TextAsset { text = new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'), bytes = data };
+                    return new TextAsset { text = new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF') };
             }
         }
 
@@ -232,30 +223,24 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             new Thread(() =>
             {
                 try
                 {
                     using (WebClient client = new WebClient())
                     {
-                        bytes = client.DownloadData(url);
-                        text = Encoding.UTF8.GetString(bytes);
+                        text = Encoding.UTF8.GetString(client.DownloadData(url));
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    error = e.Message;
                     text = string.Empty;
                 }
                 done = true;
             }) { IsBackground = true }.Start();
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return done; } }
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
-        public string error { get; private set; }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
     public class HostData
     {
         public string gameType;
-        public string gameName;
-        public string comment;
         public string guid;
     }
 
@@ -97,7 +95,7 @@ namespace UnityEngine
 
         public static void RegisterHost(string gameTypeName, string gameName, string comment)
         {
-            hosts.Add(new HostData { gameType = gameTypeName, gameName = gameName, comment = comment, guid = "host" + hosts.Count });
+            hosts.Add(new HostData { gameType = gameTypeName, guid = "host" + hosts.Count });
         }
 
         public static void UnregisterHost() { hosts.Clear(); }

@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
 
         /// <summary>Pivot in pixels from the rect's lower left corner.</summary>
         public Vector2 pivot { get; private set; }
@@ -247,7 +246,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -267,7 +267,7 @@ public static class bsTouch {
 		if(InputList.Count <= index) {
 			return -1;
 		}
-		return Mathf.RoundToInt(InputList[index].touchPosition.x);
+		return (int)(InputList[index].touchPosition.x);
 	}
 
 	/// <summary>
@@ -282,7 +282,7 @@ public static class bsTouch {
 		if(InputList.Count <= index) {
 			return -1;
 		}
-		return Mathf.RoundToInt(-InputList[index].touchPosition.y);
+		return (int)(-InputList[index].touchPosition.y);
 	}
 	public static Vector2 GetPosition(int index) {
 		return new Vector2(x(index),y(index));
