@@ -31,12 +31,12 @@ public static class Program
             if (words.Length == 0 || words[0].StartsWith("#")) { continue; }
             switch (words[0])
             {
-                case "touch":
+                case "touch" when words.Length > 1:
                     running = words.Length == 3
                         ? Player.TouchAt(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))
                         : Player.Touch(words[1]);
                     break;
-                case "wait":
+                case "wait" when words.Length > 1:
                     running = Player.Frames(int.Parse(words[1]));
                     break;
                 case "print":

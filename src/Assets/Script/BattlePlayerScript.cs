@@ -459,7 +459,7 @@ public class BattlePlayerScript : BattleCharacterScript
 		}
 
 		//ボス召喚条件を満たしていたらボスを召喚する
-		if ((BattleEnemyScript.BossCount == 0 && (BattleEnemyData.GetBossAutoSummon(BattleEnemyScript.BossSummonCount) || BattleEnemyData.GetBossSummonKillCount(BattleEnemyScript.BossSummonCount) >= bossKillCount))
+		if ((BattleEnemyScript.BossCount == 0 && (BattleEnemyData.GetBossAutoSummon(BattleEnemyScript.BossSummonCount) || bossKillCount >= BattleEnemyData.GetBossSummonKillCount(BattleEnemyScript.BossSummonCount)))
 			||
 			(BattleEnemyData.GetBossSummonLv(BattleEnemyScript.BossSummonCount) > 0 && BattleEnemyData.GetBossSummonLv(BattleEnemyScript.BossSummonCount) <= Lv))
 		{
