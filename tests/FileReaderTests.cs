@@ -58,6 +58,17 @@ public class FileReaderTests
     }
 
     [Fact]
+    public void AlignedColumnsReadWithoutTheirLeadingSpaces()
+    {
+        Play.Scene("Framework");
+        bsFileReader reader = new bsFileReader();
+
+        Assert.True(reader.LoadList(Resource("aligned", "MapName   cave\nMapWidth  12\n")));
+        Assert.Equal("cave", reader.ReadListString("MapName"));
+        Assert.Equal("12", reader.ReadListString("MapWidth"));
+    }
+
+    [Fact]
     public void BlocksEndAtTheirBreakersAndSeekFrontSearchesOnward()
     {
         Play.Scene("Framework");

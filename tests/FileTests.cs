@@ -35,6 +35,27 @@ public class FileTests
     }
 
     [Fact]
+    public void TextFileKeepsAStringApartFromTheNextField()
+    {
+        Play.Scene("Framework");
+        bsFile file = new bsFile();
+        string text = "ゆうしゃ";
+        int number = 3;
+        Assert.True(file.Open("fields.txt", bsFileOpenMode.Write));
+        file.FileString(ref text);
+        file.FileInt(ref number);
+        file.Close();
+
+        text = null;
+        number = 0;
+        Assert.True(file.Open("fields.txt", bsFileOpenMode.Read));
+        file.FileString(ref text);
+        file.FileInt(ref number);
+        file.Close();
+        Assert.Equal(new object[] { "ゆうしゃ", 3 }, new object[] { text, number });
+    }
+
+    [Fact]
     public void BinaryFileExchangesTheSameValuesBothWays()
     {
         Play.Scene("Framework");

@@ -86,4 +86,31 @@ public class StaminaTests : IDisposable
         Assert.Equal(0, stamina.StaminaValue);
         Assert.InRange(stamina.MaxGainTime, 4, 5);
     }
+
+    /// <summary>A reading between two gains keeps the part of the period already run.</summary>
+    [Fact]
+    public void ReadingBetweenGainsKeepsThePeriodRun()
+    {
+        bsStamina stamina = Begin(Guid.NewGuid().ToString("N"), 5, 0);
+        Thread.Sleep(1500);
+        Assert.Equal(1, stamina.StaminaValue);
+        Assert.InRange(stamina.NextGainTime, 0.2, 0.8);
+    }
+
+    /// <summary>A server that never answers, then none at all: null, within the time limit.</summary>
+    [Fact]
+    public void ServerTimeIsNullWhenTheServerNeverAnswersOrIsGone()
+    {
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        bsSeverTime.Url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+        string time = "none";
+        Thread call = new Thread(() => time = bsSeverTime.GetSeverTime()) { IsBackground = true };
+        call.Start();
+        Assert.True(call.Join(20000));
+        Assert.Null(time);
+
+        silent.Stop();
+        Assert.Null(bsSeverTime.GetSeverTime());
+    }
 }

@@ -12,6 +12,7 @@ public static class bsSeverTime
     public static string GetSeverTime()
     {
         WWW www = new WWW(Url);
+        DateTime limit = DateTime.Now.AddSeconds(10);
 
         for (; ; )
         {
@@ -19,10 +20,12 @@ public static class bsSeverTime
             {
                 int start = www.text.IndexOf("<BODY>");
                 int end = www.text.IndexOf("</BODY>");
+                if (start < 0 || end < start) { return null; }
                 string date = www.text.Substring(start + "<BODY>".Length, end - (start + "<BODY>".Length));
 
                 return date.Replace("\n", string.Empty);
             }
+            if (DateTime.Now > limit) { return null; }
         }
     }
 

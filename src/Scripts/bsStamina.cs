@@ -140,11 +140,11 @@ public class bsStamina
         if (time >= GainTime)
         {
             int gain = (int)time / GainTime;
-            lastTime += time;
+            lastTime += gain * GainTime;
 
             staminaValue += gain;
             if (staminaValue > MaxValue) { staminaValue = MaxValue; }
-            startTime = Time.realtimeSinceStartup;
+            startTime += gain * GainTime;
 
             SaveFile.SaveInt(id + "_now", staminaValue);
             Save();

@@ -96,6 +96,7 @@ public class bsFile
 	/// <summary>開く</summary>
 	public bool Open( string path, bsFileOpenMode mode )
 	{
+		Close();
 		switch(folderType){
 		case bsFolderType.Data:		SavePath = GetSaveFilePath() + path;		break;
 		case bsFolderType.Asset:	SavePath = "Assets/" + path;				break;
@@ -151,6 +152,9 @@ public class bsFile
 			if( ReadWrite == "r" && !isBinary ){
 				return fr.EndOfStream;
 			}
+			if( ReadWrite == "r" && isBinary ){
+				return rb.BaseStream.Position >= rb.BaseStream.Length;
+			}
 			return false;
 		}
 	}
@@ -189,6 +193,7 @@ public class bsFile
 	{
 		if( ReadWrite == "w" ){
 			WriteString(data);
+			if( !isBinary ) WriteString(" ");
 		} else {
 			data = ReadString();
 		}
@@ -211,7 +216,8 @@ public class bsFile
 		if( isBinary ){
 			wb.Write(buff);
 		} else {
-			fw.Write(buff);
+			fw.Flush();
+			fw.BaseStream.Write(buff, 0, buff.Length);
 		}
 		return true;
 	}

@@ -67,6 +67,7 @@ public class bsFileReader
 	{
 		data = str;
 		index = 0;
+		readLineNo = 0;
 	}
 
 	/// <summary>リストを読み込み</summary>
@@ -80,6 +81,7 @@ public class bsFileReader
 		listFlag = true;
 		data = text.text;
 		index = 0;
+		readLineNo = 0;
 		listName = new List<string>();
 		listData = new List<string>();
 
@@ -108,6 +110,7 @@ public class bsFileReader
 		loadFilePath = path;
 		data = text.text;
 		index = 0;
+		readLineNo = 0;
 		return true;
 	}
 
@@ -221,7 +224,7 @@ public class bsFileReader
 
 				if( list.IndexOf(c2) != -1 || c2 == "\n"){
 					if( c2 != "\n" ){
-						s+= c2;
+						if( findStart > 0 ) s+= c2;
 					} else {
 						readLineNo ++;
 					}
@@ -298,8 +301,10 @@ public class bsFileReader
 	public string PeekString()
 	{
 		int	i = index;
+		int	lineNo = readLineNo;
 		string s = read();
 		index = i;
+		readLineNo = lineNo;
 
 		return s;
 	}

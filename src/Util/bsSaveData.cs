@@ -80,7 +80,7 @@ public class bsSaveData
 	/// <summary>ファイルを保存</summary>
 	public bool SaveFile( bsFolderType type )
 	{
-		return SaveFile( null, type );
+		return SaveFile( null, type, binaryFlag );
 	}
 
 	/// <summary>ファイルを保存</summary>
