@@ -73,6 +73,8 @@ public class ScreenTests
 
         Assert.True(Player.Frames(1));
         Assert.Equal(new Vector2(1000, 400), new Vector2(camera.x, camera.y));
+        bsWindow.SetWindowSize(640, 960);   // sized by the design's shape, not by where the camera stands
+        Assert.Equal(1f, camera.Zoom, 4);
         camera.ScrollMaxXFlag = true;
         camera.ScrollMaxX = 800;
         camera.ScrollMinYFlag = true;

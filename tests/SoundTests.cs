@@ -85,4 +85,16 @@ public class SoundTests
         Assert.Same(sound.GetSound("se"), sound.GetSound(0));
         Play.NoErrors();
     }
+
+    /// <summary>A path with no sound loads nothing and says so.</summary>
+    [Fact]
+    public void LoadSoundRefusesMissingFiles()
+    {
+        Play.Scene("Framework");
+        bsSound sound = Sound();
+        Assert.False(sound.LoadSound("SoundTests/nothing"));
+        Assert.False(sound.LoadSound("SoundTests/nothing", "se"));
+        Assert.Equal(0, sound.SoundCount);
+        Play.NoErrors();
+    }
 }

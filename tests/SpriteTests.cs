@@ -197,6 +197,27 @@ public class SpriteTests
         Play.NoErrors();
     }
 
+    /// <summary>Made with loop set, an animation starts its cells again instead of being removed.</summary>
+    [Fact]
+    public void LoopingAnimationsStartAgain()
+    {
+        Play.Scene("Framework");
+        bsTextureSettingScript setting = bsWindow.CreateGameObject(bsWindow.gui, "smoke").AddComponent<bsTextureSettingScript>();
+        setting.texture = Blank("smoke", 90, 30);
+        setting.TextureCountX = 3;
+        setting.AddAnimationData();
+        bsAnimation animation = new bsAnimation();
+        bsAnimationScript plain = animation.CreateAnimetion(bsWindow.gui, new bsTexture(Blank("boom", 120, 40), 3, 1), 1, true);
+        bsAnimationScript fromSetting = animation.CreateAnimetion(bsWindow.gui, setting, true);
+
+        Assert.True(Player.Frames(4));
+        Assert.True(plain != null);
+        Assert.Equal(0, plain.TextureTU);         // cells 0, 1, 2, then 0 again
+        Assert.True(fromSetting != null);
+        Assert.Equal(1, fromSetting.TextureTU);   // 0 when made, then 1, 2, 0, 1
+        Play.NoErrors();
+    }
+
     static bsSprite AutoSprite(int cells, out bsTextureSettingScript setting)
     {
         setting = bsWindow.CreateGameObject(bsWindow.gui, "walk").AddComponent<bsTextureSettingScript>();

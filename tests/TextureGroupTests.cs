@@ -101,6 +101,10 @@ public class TextureGroupTests
         Assert.Equal(new Vector2(4, 2), new Vector2(frames.TextureCountX, frames.TextureCountY));
         Assert.Equal(1, frames[1, 3]);
         Assert.Null(setting.GetAnimationData(1));
+        bsSpriteAnimationFrameCount row = new bsSpriteAnimationFrameCount();
+        row.TextureCountX = 3;   // Y not given yet
+        row.TextureCountY = 2;
+        Assert.Equal(1, row[1, 2]);
 
         Assert.Equal(1, setting.SpriteCount);   // given at Start
         Assert.Equal(new Rect(0, 0, 32, 32), setting.GetSprite("New Sprite").SpriteRect);
@@ -112,6 +116,9 @@ public class TextureGroupTests
         bsTexture copy = setting.GetTexture();
         Assert.Same(setting.texture, copy.texture);
         Assert.Equal(4, copy.TextureCountX);
+        bsTextureSettingScript blank = bsWindow.CreateGameObject(bsWindow.gui, "blank").AddComponent<bsTextureSettingScript>();
+        Assert.True(Player.Frames(1));   // no texture yet: Start still gives it its first slice
+        Assert.Equal("New Sprite", blank.GetSprite(0).SpriteName);
 
         bsTexture box = new bsTexture("BaseScript/Texture/BoxTexture", 4, 2);
         Assert.Equal(new Vector2(256, 256), new Vector2(box.texture.width, box.texture.height));

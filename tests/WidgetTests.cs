@@ -76,6 +76,9 @@ public class WidgetTests
         gauge.GaugeValue = 25;
         Assert.False(left.activeSelf);
         Assert.Equal(Quaternion.Euler(0, 0, 90), right.transform.localRotation);
+        gauge.GaugeValueMax = 20;   // the value is kept within the new maximum: the circle is full
+        Assert.Equal(20, gauge.GaugeValue);
+        Assert.Equal(Quaternion.Euler(0, 0, 0), left.transform.localRotation);
         Play.NoErrors();
     }
 

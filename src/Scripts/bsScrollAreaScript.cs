@@ -159,7 +159,7 @@ public class bsScrollAreaScript : bsGameObjectScript
         }
     }
 
-    private void OnDestory()
+    private void OnDestroy()
     {
         //スクロールオBJが起動中の時、終了したならば初期化。
         if (scrollScript == this)

@@ -65,6 +65,7 @@ public class bsSoundScript : MonoBehaviour
     {
         //音源を取得
         AudioClip clip = (AudioClip)Resources.Load(path);
+        if (clip == null) { return false; }
 
         //同じ名前のオブジェクトがあったら削除
         name = name == null ? clip.name : name;

@@ -58,7 +58,7 @@ public class bsSpriteAnimationFrameCount
 
         textureCountX = x;
         textureCountY = y;
-        animationFrame = new int[x * y];
+        animationFrame = new int[Mathf.Max(x * y, 0)];
 
         for (int i = 0; i < animationFrame.Length; ++i)
         {

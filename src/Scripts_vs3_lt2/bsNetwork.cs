@@ -34,7 +34,7 @@ public class bsNetwork : MonoBehaviour {
 	public static GameObject CreateObject(GameObject parent, string PrefabPath, Vector3 position) {
 		GameObject instanceObject = (GameObject)Network.Instantiate((GameObject)Resources.Load(PrefabPath), 
 		                                                    new Vector3(position.x, -position.y, position.z) / 100, 
-		                                                    new Quaternion(), 0);
+		                                                    Quaternion.identity, 0);
 		instanceObject.transform.SetParent(parent.transform);
 		
 		return instanceObject;

@@ -332,7 +332,7 @@ public class bsCameraScript : bsGameObjectScript {
         
         float r = h/w;
 
-        if(x > y) {
+        if(cw > ch) {
             if(w < h * 1.5f) {
                 GetComponent<Camera>().orthographicSize *= r * 1.5f;
             }

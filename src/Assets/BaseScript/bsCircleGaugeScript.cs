@@ -171,7 +171,7 @@ public class bsCircleGaugeScript : bsGameObjectScript {
             if (gaugeValueMax < 1) {
                 gaugeValueMax = 1;
             }
-            UpdateGauge();
+            GaugeValue = gaugeValue;
         }
     }
 

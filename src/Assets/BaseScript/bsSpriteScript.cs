@@ -641,7 +641,7 @@ public class bsSpriteScript : bsGameObjectScript
 	/// </summary>
 	/// <param name="r">Z方向角度</param>
 	public void SetSpin(float r){
-		gameObject.transform.localRotation= new Quaternion(0,0,0,0);
+		gameObject.transform.localRotation= Quaternion.identity;
 		gameObject.transform.Rotate(0,0,r%360);
 	}
 

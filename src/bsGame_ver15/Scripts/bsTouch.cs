@@ -54,7 +54,7 @@ public static class bsTouch {
 		/*タッチした情報の取得処理*/
 		//外部入力の情報を取得してくる
 		inputTouchCount = Input.touchCount;
-		for(int i = 0; i < InputTouchCount; i++) {
+		for(int i = 0; i < InputTouchCount && i < TouchInput.Length; i++) {
 			Touch touch = Input.GetTouch(i);
 			//タッチの状態を取得
 			switch(touch.phase) {

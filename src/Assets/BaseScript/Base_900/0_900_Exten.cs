@@ -345,7 +345,7 @@ public class bsAnimationScript : bsSpriteScript
         {
             bsSpriteAutoAnimationScript aas = this.gameObject.AddComponent<bsSpriteAutoAnimationScript>();
             aas.SetAutoAnimationX(0, TextureSetting.TextureCountX * TextureSetting.TextureCountY, false);
-            aas.isLoop = false;
+            aas.isLoop = isLoop;
         }
     }
     
@@ -372,6 +372,7 @@ public class bsAnimationScript : bsSpriteScript
         }
 
         //アニメーションを変更
+        if (isLoop) { FrameCount %= TextureCountX * TextureCountY * AnimetionSpeed; }
         SetUV(FrameCount / AnimetionSpeed);
 		//最後まで行っていれば終了
 		if(FrameCount >= TextureCountX * TextureCountY * AnimetionSpeed)

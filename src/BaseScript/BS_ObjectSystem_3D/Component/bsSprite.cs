@@ -11,6 +11,7 @@ public class bsSprite : bsGameObject
 	public override GameObject gameObject {
 		set {
 			base.gameObject = value;
+			spriteScript = null;
 		}
 		get {
 			return base.gameObject;
@@ -163,11 +164,11 @@ public class bsSprite : bsGameObject
 	}
 	
 	public void TurnX(bool flag) {
-		gameObject.transform.rotation = new Quaternion (0.0f, flag ? 180 : 0, 0.0f, 0);
+		gameObject.transform.rotation = new Quaternion (0.0f, flag ? 180 : 0, 0.0f, flag ? 0 : 1);
 	}
 	
 	public void TurnY(bool flag) {
-		gameObject.transform.rotation = new Quaternion (flag ? 180 : 0, 0.0f, 0.0f, 0);
+		gameObject.transform.rotation = new Quaternion (flag ? 180 : 0, 0.0f, 0.0f, flag ? 0 : 1);
 	}
 	
 	public void SetUV(int tu, int tv) {

@@ -24,6 +24,7 @@ public class bsGameObject
 		get { return gObject; }
 		set {
 			gObject = value;
+			gameObjectScript = null;
 			// スクリプトクラス.
 			if(GameObjectScript == null) {
 				gameObject.AddComponent<bsGameObjectScript>();

@@ -107,7 +107,8 @@ public class bsTextureSettingScript : MonoBehaviour
 	{
 		bsSpriteSlice sprite = new bsSpriteSlice();
 		sprite.SpriteName = "New Sprite";
-		sprite.SpriteRect = new Rect( 0 , 0 , texture.width , texture.height );
+		if( texture != null )
+			sprite.SpriteRect = new Rect( 0 , 0 , texture.width , texture.height );
 		spriteSlice.Add( sprite );
 	}
 	public void DeleteSprite( int index )
