@@ -678,6 +678,7 @@ public class bsAdvGameScript : MonoBehaviour {
 
     private bool LoadComandFrame() {
         if (!WaitLoadComand) {
+            ReturnFlag = false;
             comand = ScriptFile.LoadComand();
         }
         if (comand == null)

@@ -75,7 +75,7 @@ public class AdvTests
         Play.NoErrors();
     }
 
-    /// <summary>Quoted text keeps its commas and semicolons; the end of the file ends the script.</summary>
+    /// <summary>Quoted text keeps its commas and semicolons, a touch shows it whole at any speed; the end of the file ends the script.</summary>
     [Fact]
     public void TextKeepsItsPunctuationAndTheFileEndEndsTheScript()
     {
@@ -182,7 +182,8 @@ public class AdvTests
         Story story = Start("Rules");
         RunToEnd(story);
         Assert.Equal(7, Reader.GetFlag("r_count"));
-        Assert.Equal(0, Reader.GetFlag("r_none"));
+        Assert.Equal(5, Reader.GetFlag("r_none"));
+        Assert.Equal(6, Reader.GetFlag("r_set"));
         Assert.Equal(3, Reader.GetFlag("r_loops"));
         Assert.Equal(0, Reader.GetFlag("r_if"));
         Assert.Equal(1, Reader.GetFlag("r_else"));

@@ -19,6 +19,7 @@ public class TextTests
         Assert.Equal("<color=red>ゆう</color>", bsText.GetString("<color=red>%TextTestsHero%</color> は", 2, true));
         Assert.Equal("ゆう", bsText.GetString("<color=red>%TextTestsHero%</color> は", 2, false));
         Assert.Equal("ゆうしゃ は", bsText.GetStringSrc("<b>%TextTestsHero%</b> は"));
+        Assert.Equal("HP < 10", bsText.GetStringSrc("HP < 10"));
         Assert.Equal(14, bsText.strtonum("2 * (3 + 4)"));
         Assert.True(bsText.Checkif("1 + 1 == 2"));
         Assert.Equal("はい", bsText.GetCheckString("(3 > 2?はい:いいえ)"));
@@ -67,6 +68,20 @@ public class TextTests
 
         Assert.False(bsTextCode.FileEncodeToUtf8(path));
         Assert.Equal(Story, File.ReadAllText(path));
+    }
+
+    [Theory]
+    [InlineData(51932)]     // EUC-JP
+    [InlineData(50220)]     // ISO-2022-JP
+    public void OtherJapaneseFilesAreLeftAsTheyAre(int codePage)
+    {
+        Play.Scene("Framework");
+        string path = Path.Combine(Application.persistentDataPath, "other.txt");
+        byte[] bytes = Encoding.GetEncoding(codePage).GetBytes(Story);
+        File.WriteAllBytes(path, bytes);
+
+        Assert.False(bsTextCode.FileEncodeToUtf8(path));
+        Assert.Equal(bytes, File.ReadAllBytes(path));
     }
 
     [Theory]

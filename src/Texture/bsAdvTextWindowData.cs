@@ -118,7 +118,7 @@ public class bsAdvTextWindowData
 													-1);
 				FontSprite[i].FontSize	= (int)(30*(TextSize/100.0f));
 				FontSprite[i].text		= string.Empty;
-				FontSprite[i].color		= new Color(1,1,1,1);
+				FontSprite[i].color		= TextColor;
 				FontSprite[i].TextMeshData.anchor = TextAnchor.UpperLeft;
 				FontSprite[i].gameObject.name = "text" + i;
 				FontSprite[i].xy += TextPosition;
@@ -220,7 +220,7 @@ public class bsAdvTextWindowData
 	public void TextAllDraw()
 	{
 		for( int i = 0; i < TextCount && i < text.Count; i ++ ){
-			TextDrawFrame[i] = text[i].Length;
+			TextDrawFrame[i] = text[i].Length * TextSpeed;
 		}
 	}
 
@@ -354,7 +354,7 @@ public class bsAdvTextWindowData
 			if( i >= TextCount ){
 				break;
 			}
-			if( i > 0 && TextDrawFrame[i-1]  < text[i-1].Length ){
+			if( i > 0 && TextDrawFrame[i-1]  < text[i-1].Length * TextSpeed ){
 				break;
 			}
 			TextDrawFrame[i] ++;

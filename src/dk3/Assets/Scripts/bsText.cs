@@ -84,7 +84,7 @@ public static class bsText
 		{
 			tmp = srcString.Substring(i,1);
 			//HTMLタグの特殊処理
-			if( tmp == "<" )
+			if( tmp == "<" && srcString.IndexOf( ">" , i ) != -1 )
 			{
 				EndTag = true;
 				str = string.Empty;
@@ -131,10 +131,10 @@ public static class bsText
 				{
 					if( html )
 					{
-						if( colorEnd != "</color>" || isColor )
+						if( colorEnd.StartsWith( str ) )
 						{
-							ret += colorEnd;
-							colorEnd = string.Empty;
+							ret += str;
+							colorEnd = colorEnd.Substring( str.Length );
 						}
 					}
 				}
@@ -145,7 +145,7 @@ public static class bsText
 				length ++;
 			}
 			if( index != -1 && length >= index )
-				return ret + colorEnd;
+				return html ? ret + colorEnd : ret;
 		}
 		return ret;
 	}

@@ -13,7 +13,8 @@ public static class bsTextCode
 	    System.Text.Encoding utfEnc =   Encoding.UTF8;
 		
 		file.Open( path , bsFileOpenMode.Read );
-		if( GetCode( File.ReadAllBytes(path) ) == Encoding.UTF8 )
+		Encoding code = GetCode( File.ReadAllBytes(path) );
+		if( code != Encoding.ASCII && !sjisEnc.Equals( code ) )
 		{
 			file.Close();
 			return false;

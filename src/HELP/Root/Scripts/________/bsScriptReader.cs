@@ -148,7 +148,8 @@ public class bsScriptReader
             }
         }
 
-		return 0;
+		SetFlag(name, data);
+		return data;
 	}
 
 	/// <summary>
@@ -271,14 +272,14 @@ public class bsScriptReader
 		int string_start = -1;
 		
         //引数終了チェック
-		if(Arg_String[Arg_String.Length-1] == ';')
+		if(Arg_String.Length > 0 && Arg_String[Arg_String.Length-1] == ';')
 		{
 			IsArgumentFlag = false;
 			Arg_String = Arg_String.Substring(0, Arg_String.Length - 1);
 		}
 		
         //引数チェック
-		if(Arg_String[Arg_String.Length-1] == ',')
+		if(Arg_String.Length > 0 && Arg_String[Arg_String.Length-1] == ',')
 		{
 			Arg_String = Arg_String.Substring(0, Arg_String.Length - 1);
 		}
@@ -337,6 +338,7 @@ public class bsScriptReader
 				int mode = 0;
 				int type_start = 0;
 				int end_start = 0;
+				int index = 0;
 
 				for(int i = 0; i < Arg_String.Length; ++i)
 				{
@@ -349,6 +351,7 @@ public class bsScriptReader
 								{
 									type_start = i;
 									mode = 1;
+									++i;
 								}
 							}
 						break;
@@ -384,9 +387,9 @@ public class bsScriptReader
 
 				}
 
-                if (type != string.Empty && numss != string.Empty)
+                if (type != string.Empty && int.TryParse(numss, out index))
 				{
-					Arg_String = Arg_String.Substring(0, type_start) + GetData(type, int.Parse(numss)) + Arg_String.Substring(end_start);
+					Arg_String = Arg_String.Substring(0, type_start) + GetData(type, index) + Arg_String.Substring(end_start);
 				}
 				else
 				{
@@ -435,9 +438,9 @@ public class bsScriptReader
 		if(!string_mode)
 		{
 			//先頭の代入記号を取り除く
-			if(Arg_String[0] == '=' && Arg_String[1] != '=')
+			if(Arg_String[0] == '=' && Arg_String.Length > 1 && Arg_String[1] != '=')
 			{
-				Arg_String = Arg_String.Replace("=", string.Empty);
+				Arg_String = Arg_String.Substring(1);
                 if (string_start != -1)
                 {
                     Arg_String = Arg_String.Substring(string_start - 1);
