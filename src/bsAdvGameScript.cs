@@ -523,7 +523,7 @@ public class bsAdvGameScript : MonoBehaviour {
         bgm(ScriptFile.LoadArgument(string.Empty));
     }
     public void bgm(string path) {
-        BgmData.LoadSound(FolderPath + path, "bgm");
+        if (!BgmData.LoadSound(FolderPath + path, "bgm")) return;
         BgmData.GetSound("bgm").Play();
         BgmData.GetSound("bgm").loop = true;
     }
@@ -534,14 +534,14 @@ public class bsAdvGameScript : MonoBehaviour {
         se(ScriptFile.LoadArgument(string.Empty));
     }
     public void se(string path) {
-        BgmData.LoadSound(FolderPath + path, "se");
+        if (!BgmData.LoadSound(FolderPath + path, "se")) return;
         BgmData.GetSound("se").Play();
     }
     private void voice() {
         voice(ScriptFile.LoadArgument(string.Empty));
     }
     public void voice(string path) {
-        BgmData.LoadSound(FolderPath + path, "voice");
+        if (!BgmData.LoadSound(FolderPath + path, "voice")) return;
         BgmData.GetSound("voice").Play();
     }
 

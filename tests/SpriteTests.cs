@@ -151,10 +151,7 @@ public class SpriteTests
     public void AnimationFromSettingPlaysItsFrameTableOnce()
     {
         Play.Scene("Framework");
-        bsTextureSettingScript setting = bsWindow.CreateGameObject(bsWindow.gui, "smoke").AddComponent<bsTextureSettingScript>();
-        setting.texture = Blank("smoke", 90, 30);
-        setting.TextureCountX = 3;
-        setting.AddAnimationData();
+        bsTextureSettingScript setting = Smoke();
         setting.GetAnimationData(0)[0, 1] = 3;   // the middle cell holds for 3 frames
 
         bsAnimation animation = new bsAnimation();
@@ -181,10 +178,7 @@ public class SpriteTests
     public void StopHoldsAnimationsFromSettings()
     {
         Play.Scene("Framework");
-        bsTextureSettingScript setting = bsWindow.CreateGameObject(bsWindow.gui, "smoke").AddComponent<bsTextureSettingScript>();
-        setting.texture = Blank("smoke", 90, 30);
-        setting.TextureCountX = 3;
-        setting.AddAnimationData();
+        bsTextureSettingScript setting = Smoke();
         bsAnimation animation = new bsAnimation();
         bsAnimationScript script = animation.CreateAnimetion(bsWindow.gui, setting, false);
         animation.Stop();
@@ -202,10 +196,7 @@ public class SpriteTests
     public void LoopingAnimationsStartAgain()
     {
         Play.Scene("Framework");
-        bsTextureSettingScript setting = bsWindow.CreateGameObject(bsWindow.gui, "smoke").AddComponent<bsTextureSettingScript>();
-        setting.texture = Blank("smoke", 90, 30);
-        setting.TextureCountX = 3;
-        setting.AddAnimationData();
+        bsTextureSettingScript setting = Smoke();
         bsAnimation animation = new bsAnimation();
         bsAnimationScript plain = animation.CreateAnimetion(bsWindow.gui, new bsTexture(Blank("boom", 120, 40), 3, 1), 1, true);
         bsAnimationScript fromSetting = animation.CreateAnimetion(bsWindow.gui, setting, true);
@@ -216,6 +207,16 @@ public class SpriteTests
         Assert.True(fromSetting != null);
         Assert.Equal(1, fromSetting.TextureTU);   // 0 when made, then 1, 2, 0, 1
         Play.NoErrors();
+    }
+
+    /// <summary>A texture setting of 3 cells with its animation data.</summary>
+    static bsTextureSettingScript Smoke()
+    {
+        bsTextureSettingScript setting = bsWindow.CreateGameObject(bsWindow.gui, "smoke").AddComponent<bsTextureSettingScript>();
+        setting.texture = Blank("smoke", 90, 30);
+        setting.TextureCountX = 3;
+        setting.AddAnimationData();
+        return setting;
     }
 
     static bsSprite AutoSprite(int cells, out bsTextureSettingScript setting)

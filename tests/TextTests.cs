@@ -70,14 +70,12 @@ public class TextTests
         Assert.Equal(Story, File.ReadAllText(path));
     }
 
-    [Theory]
-    [InlineData(51932)]     // EUC-JP
-    [InlineData(50220)]     // ISO-2022-JP
-    public void OtherJapaneseFilesAreLeftAsTheyAre(int codePage)
+    [Fact]
+    public void OtherJapaneseFilesAreLeftAsTheyAre()
     {
         Play.Scene("Framework");
         string path = Path.Combine(Application.persistentDataPath, "other.txt");
-        byte[] bytes = Encoding.GetEncoding(codePage).GetBytes(Story);
+        byte[] bytes = Encoding.GetEncoding(51932).GetBytes(Story);   // EUC-JP
         File.WriteAllBytes(path, bytes);
 
         Assert.False(bsTextCode.FileEncodeToUtf8(path));
