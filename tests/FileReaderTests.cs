@@ -55,15 +55,7 @@ public class FileReaderTests
         Assert.False(reader.LoadList("bsTests/none"));
         Assert.False(new bsFileReader("bsTests/none").isLoad);
         Assert.Null(new bsFileReader(Resource("plain", "MapName cave")).ReadListString("MapName"));
-    }
-
-    [Fact]
-    public void AlignedColumnsReadWithoutTheirLeadingSpaces()
-    {
-        Play.Scene("Framework");
-        bsFileReader reader = new bsFileReader();
-
-        Assert.True(reader.LoadList(Resource("aligned", "MapName   cave\nMapWidth  12\n")));
+        Assert.True(reader.LoadList(Resource("aligned", "MapName   cave\nMapWidth  12\n")));   // aligned columns
         Assert.Equal("cave", reader.ReadListString("MapName"));
         Assert.Equal("12", reader.ReadListString("MapWidth"));
     }

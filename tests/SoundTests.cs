@@ -35,6 +35,8 @@ public class SoundTests
         bsSound sound = Sound();
         Assert.True(sound.LoadSound("SoundTests/beep"));
         Assert.True(sound.LoadSound("SoundTests/beep", "jingle"));
+        Assert.False(sound.LoadSound("SoundTests/nothing"));           // a path with no sound loads nothing
+        Assert.False(sound.LoadSound("SoundTests/nothing", "se"));
         Assert.Equal(2, sound.SoundCount);
         AudioSource beep = sound.GetSound("beep");
         Assert.Equal(1f, beep.clip.length, 3);
@@ -83,18 +85,6 @@ public class SoundTests
         sound.LoadSound("SoundTests/beep", "se");
         Assert.Equal(1, sound.SoundCount);
         Assert.Same(sound.GetSound("se"), sound.GetSound(0));
-        Play.NoErrors();
-    }
-
-    /// <summary>A path with no sound loads nothing and says so.</summary>
-    [Fact]
-    public void LoadSoundRefusesMissingFiles()
-    {
-        Play.Scene("Framework");
-        bsSound sound = Sound();
-        Assert.False(sound.LoadSound("SoundTests/nothing"));
-        Assert.False(sound.LoadSound("SoundTests/nothing", "se"));
-        Assert.Equal(0, sound.SoundCount);
         Play.NoErrors();
     }
 }
