@@ -132,8 +132,7 @@ public static class bsGame
 	/// </summary>
 	public static long timeGetTime()
     {
-        long result = DateTime.Now.Ticks / 10000;
-		return result;
+		return DateTime.Now.Ticks / 10000;
 	}
 
 

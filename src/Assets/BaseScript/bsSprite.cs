@@ -223,9 +223,7 @@ public class bsSprite : bsGameObject
 			Delete ();
 		}
 		
-		GameObject o = (GameObject)GameObject.Instantiate(Resources.Load("BaseScript/Prefab/bsSpritePrefab"));
-		
-		gameObject = o;
+		gameObject = (GameObject)GameObject.Instantiate(Resources.Load("BaseScript/Prefab/bsSpritePrefab"));
 		parent = obj;
 		isLocalPosition = true;
 		position = new Vector3(0, 0, 0);
