@@ -29,7 +29,7 @@ public class bsAdvCharSpriteData {
 	//サイズ
 	public void SetSize(int size) {
 		textureSize = size;
-		texture.SetSize(((float)textureSize) / 100f);
+		texture.SetSize(textureSize / 100f);
 	}
 
 	//反転
@@ -106,13 +106,13 @@ public class bsAdvCharSpriteData {
 		if (MoveSpeed > 0) {
 			int lr = (int)(TargetX - texture.position.x);
 			if (lr > 0) {
-				texture.xy += new Vector2((float)MoveSpeed, 0f);
+				texture.xy += new Vector2(MoveSpeed, 0f);
 				if (texture.position.x > TargetX) {
 					texture.xy = new Vector2(TargetX, texture.position.y);
 					MoveSpeed = 0;
 				}
 			} else {
-				texture.xy += new Vector2((float)-MoveSpeed, 0f);
+				texture.xy += new Vector2(-MoveSpeed, 0f);
 				if (texture.position.x < TargetX) {
 					texture.xy = new Vector2(TargetX, texture.position.y);
 					MoveSpeed = 0;
