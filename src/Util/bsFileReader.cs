@@ -293,8 +293,7 @@ public class bsFileReader
 	///文字列読み込み
 	public string ReadString()
 	{
-		string s = read();
-		return s;
+		return read();
 	}
 
 	///文字列の内容を一文だけ読み込む

@@ -251,8 +251,7 @@ public static class bsTouch {
 			spriteY -= spriteHeight;
 		}
 
-		bsTouchStatus sta = bsTouch.GetRectStatus(new Rect(spriteX, spriteY, spriteWidth, spriteHeight));
-		return sta;
+		return bsTouch.GetRectStatus(new Rect(spriteX, spriteY, spriteWidth, spriteHeight));
 	}
 	
 	/// <summary>
