@@ -302,7 +302,7 @@ public class bsFile
 					}
 					continue;
 				}
-				c = c.TrimEnd(new char[0]);
+				c = c.TrimEnd();
 				if( c.Length == 0 ){
 					continue;
 				}

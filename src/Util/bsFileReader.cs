@@ -245,13 +245,13 @@ public class bsFileReader
 
 	/// <summary>リストの文字を右から削り行単位で文章を読み込む</summary>
 	public string ReadLine(){
-		return read("\n").TrimEnd(new char[0]);
+		return read("\n").TrimEnd();
 	}
 
 	///一つのブロック（スペース区切り）を読み込む
 	public string read()
 	{
-		return read(" ").TrimEnd(new char[0]);
+		return read(" ").TrimEnd();
 	}
 
 	///ブロック（ユーザー定義区切り区切り）を読み込む
