@@ -31,7 +31,7 @@ public class bsRandom {
 	/// <returns></returns>
 	public int rand() {
 		seed = (seed == 0 ? 1 : seed) * 1103527590 / 10;
-		return (int)(seed & 2147483647);
+		return (int)(seed & int.MaxValue);
 	}
 
 	/// <summary>
