@@ -287,10 +287,10 @@ public class bsCircleGaugeScript : bsGameObjectScript {
         if (p <= 0.5f) {
             if (isSpinRight) {
                 RightMask.ActiveObject = false;
-                LeftMask.SetSpin (-360.0f * ((float)0.5f - p));
+                LeftMask.SetSpin (-360.0f * (0.5f - p));
             } else {
                 LeftMask.ActiveObject = false;
-                RightMask.SetSpin (360.0f * ((float)0.5f - p));
+                RightMask.SetSpin (360.0f * (0.5f - p));
             }
         } else {
             if (isSpinRight) {

@@ -52,7 +52,7 @@ public class bsPositionAnchor : MonoBehaviour
 		switch(positionTypeX)
 		{
 		case bsPositionAnchorX.Viewport:
-			x = (float)script.position.x/(float)bsWindow.width;
+			x = script.position.x/(float)bsWindow.width;
 			x = bsWindow.GuiCamera.GetComponent<Camera>().ViewportToWorldPoint(new Vector3(x, 0, 0)).x*100;
 			break;
 		case bsPositionAnchorX.FixedLeft:
