@@ -227,7 +227,7 @@ public class bsCircleGaugeScript : bsGameObjectScript {
     /// <value>The right sprite.</value>
     private bsSpriteScript RightSprite {
         get {
-            return transform.Find ("_RightSprite").GetComponent<bsSpriteScript> ();;
+            return transform.Find ("_RightSprite").GetComponent<bsSpriteScript> ();
         }
     }
 
@@ -237,7 +237,7 @@ public class bsCircleGaugeScript : bsGameObjectScript {
     /// <value>The left sprite.</value>
     private bsSpriteScript LeftSprite {
         get {
-            return transform.Find ("_LeftSprite").GetComponent<bsSpriteScript> ();;
+            return transform.Find ("_LeftSprite").GetComponent<bsSpriteScript> ();
         }
     }
 
