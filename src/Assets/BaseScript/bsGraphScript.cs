@@ -92,11 +92,11 @@ public class bsGraphScript : bsGameObjectScript {
 	
 	// ステータス要素追加.
 	public void AddStatus(string name, int v, int max = -1) {
-		GraphStatus a = new GraphStatus();
-		a.GraphName = name;
-		a.GraphValue = v;
-		a.GraphMaxValue = max;
-		status.Add(a);
+		GraphStatus graphStatus = new GraphStatus();
+		graphStatus.GraphName = name;
+		graphStatus.GraphValue = v;
+		graphStatus.GraphMaxValue = max;
+		status.Add(graphStatus);
 	}
 
 	// ステータス要素.

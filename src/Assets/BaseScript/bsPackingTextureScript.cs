@@ -136,15 +136,15 @@ public class bsPackingTextureScript : MonoBehaviour {
 		packTexture.CreatePackingTexture (SpriteFilterMode);
 
 		if (Application.isPlaying && updateSprite) {
-			bsSpriteScript[] scripts2 = bsWindow.root.GetComponentsInChildren<bsSpriteScript>();
-			for(int i = 0; i < scripts2.Length; i++) {
-				if(scripts2[i].SettingScript == null) {
+			bsSpriteScript[] spriteScripts = bsWindow.root.GetComponentsInChildren<bsSpriteScript>();
+			for(int i = 0; i < spriteScripts.Length; i++) {
+				if(spriteScripts[i].SettingScript == null) {
 					continue;
 				}
-				if(scripts2[i].SettingScript.GroupName != this.name) {
+				if(spriteScripts[i].SettingScript.GroupName != this.name) {
 					continue;
 				}
-				scripts2[i].SetTexture(scripts2[i].SettingScript);
+				spriteScripts[i].SetTexture(spriteScripts[i].SettingScript);
 			}
 		}
 		
