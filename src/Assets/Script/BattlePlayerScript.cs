@@ -463,18 +463,18 @@ public class BattlePlayerScript : BattleCharacterScript
 			||
 			(BattleEnemyData.GetBossSummonLv(BattleEnemyScript.BossSummonCount) > 0 && BattleEnemyData.GetBossSummonLv(BattleEnemyScript.BossSummonCount) <= Lv))
 		{
-			BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, -1, BattleEnemyScript.BossSummonCount, true);
+			BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, -1, BattleEnemyScript.BossSummonCount, true);
 		}
 		//もしくは確率で宝箱を作る
 		else if ((bsRandom.GetRand() % 100) < ItemDrop)
 		{
-			BattleItemBoxScript.CreateItemBox(MoveLastMaxX, MoveLastMaxY);
+			BattleItemBoxScript.CreateItemBox(MoveLastMapX, MoveLastMapY);
 		}
 		//それ以外は敵が生成される
 		else
 		{
 			//プレイヤーのＬＶに合わせて出てくる敵のＬＶは変化する
-			BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, Lv + BattleMap.EnemyMinLv + (bsRandom.GetRand() % (BattleMap.EnemyMaxLv - BattleMap.EnemyMinLv)), 0, true);
+			BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, Lv + BattleMap.EnemyMinLv + (bsRandom.GetRand() % (BattleMap.EnemyMaxLv - BattleMap.EnemyMinLv)), 0, true);
 		}
 
 		//テキストウィンドウを初期化する

@@ -129,12 +129,12 @@ public class BattleCharacterScript : MonoBehaviour {
 		}
 	}
 
-	public int MoveLastMaxX
+	public int MoveLastMapX
 	{
 		get { return moveLastMapX; }
 	}
 
-	public int MoveLastMaxY
+	public int MoveLastMapY
 	{
 		get { return moveLastMapY; }
 	}

@@ -288,7 +288,7 @@ public class BattleEnemyScript : BattleCharacterScript
 		}
 		
 		// 移動前の位置に新しい敵を生成
-		CreateEnemy (MoveLastMaxX, MoveLastMaxY, BattlePlayerScript.player.Lv + BattleMap.EnemyMinLv + bsRandom.GetRand () % ( BattleMap.EnemyMaxLv - BattleMap.EnemyMinLv ) );
+		CreateEnemy (MoveLastMapX, MoveLastMapY, BattlePlayerScript.player.Lv + BattleMap.EnemyMinLv + bsRandom.GetRand () % ( BattleMap.EnemyMaxLv - BattleMap.EnemyMinLv ) );
 
 		// ルートの再作成
 		UpdateRoot();
