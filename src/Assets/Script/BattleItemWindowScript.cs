@@ -82,7 +82,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 	static void UpdateItemList()
 	{
 		itemList.Clear ();
-		for(int i=0; i<9; i++)
+		for(int i=0; i<BattleItemData.ITEMDATA_MAX; i++)
 		{
 			for(int j=0; j<UserItemData.GetItemCount(i); j++)
 			{
@@ -102,7 +102,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 	}
 	static void UpdateSkillList()
 	{
-		for(int i=0; i<7; i++)
+		for(int i=0; i<SKILL_NUM; i++)
 		{
 			WindowObject.Find("Skill"+i).SetActive(true);
 			bsFontSpriteScript nameSprite = WindowObject.Find("Skill"+i+"/Name").GetComponent<bsFontSpriteScript>();

@@ -714,8 +714,8 @@ public class BattlePlayerScript : BattleCharacterScript
 			int equalItemID = 0;
 			while (true)
 			{
-				equalItemID = bsRandom.GetRand() % 9;
-				if ((BattleItemData.GetName(equalItemID) == null) || (equalItemID >= 9))
+				equalItemID = bsRandom.GetRand() % BattleItemData.ITEMDATA_MAX;
+				if ((BattleItemData.GetName(equalItemID) == null) || (equalItemID >= BattleItemData.ITEMDATA_MAX))
 				{
 					continue;
 				}
