@@ -836,8 +836,8 @@ public class BattlePlayerScript : BattleCharacterScript
 				fireSprite.x -= 5;
 				break;
 			}
-			int itemMapX = fireSprite.x / 80;
-			int itemMapY = fireSprite.y / 80;
+			int itemMapX = fireSprite.x / BattleMap.MAPCIP_SIZE;
+			int itemMapY = fireSprite.y / BattleMap.MAPCIP_SIZE;
 
 			//壁に当たってたら止まる
 			if (BattleMap.GetMapHitFlag(itemMapX, itemMapY))

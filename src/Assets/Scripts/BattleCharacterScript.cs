@@ -195,7 +195,7 @@ public class BattleCharacterScript : MonoBehaviour {
 		}
 		moveToMapX = MapX;
 		moveToMapY = MapY - 1;
-		moveValueY = -80;
+		moveValueY = -BattleMap.MAPCIP_SIZE;
 		return true;
 	}
 
@@ -207,7 +207,7 @@ public class BattleCharacterScript : MonoBehaviour {
 		}
 		moveToMapX = MapX;
 		moveToMapY = MapY + 1;
-		moveValueY = 80;
+		moveValueY = BattleMap.MAPCIP_SIZE;
 
 		return true;
 	}
@@ -220,7 +220,7 @@ public class BattleCharacterScript : MonoBehaviour {
 		}
 		moveToMapY = MapY;
 		moveToMapX = MapX + 1;
-		moveValueX = 80;
+		moveValueX = BattleMap.MAPCIP_SIZE;
 		return true;
 	}
 
@@ -232,7 +232,7 @@ public class BattleCharacterScript : MonoBehaviour {
 		}
 		moveToMapY = MapY;
 		moveToMapX = MapX - 1;
-		moveValueX = -80;
+		moveValueX = -BattleMap.MAPCIP_SIZE;
 		return true;
 	}
 
