@@ -153,8 +153,8 @@ public class GameClearMainScript : MonoBehaviour {
 	//
 	void SetText(){
 
-		foreach (string o in setText)
-			textWindow.SetText(o);
+		foreach (string text in setText)
+			textWindow.SetText(text);
 	}
 	#endregion
 }
